@@ -1,4 +1,4 @@
-using Funktionen;
+using nsFunktionen;
 using System;
 
 using Tools;

@@ -316,7 +316,7 @@ namespace ThgReport
             // 
             this.btStart.BackColor = System.Drawing.Color.Transparent;
             this.btStart.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btStart.ForeColor = System.Drawing.SystemColors.ActiveCaptionText;
+            this.btStart.ForeColor = System.Drawing.SystemColors.ControlText;
             this.btStart.Location = new System.Drawing.Point(788, 27);
             this.btStart.Name = "btStart";
             this.btStart.Size = new System.Drawing.Size(68, 20);
