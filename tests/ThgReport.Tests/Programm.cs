@@ -1,0 +1,58 @@
+// Testhilfe: startet ThgReport.exe wie ein Benutzer (mono, deutsche Umgebung) mit eigener
+// ThgReport.exe.config; die Tests laufen nacheinander, weil sie sich diese Datei teilen.
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ThgReport.Tests
+{
+	public static class Programm
+	{
+		public static readonly string sOrdner = Path.GetDirectoryName(typeof(Programm).Assembly.Location);
+
+		/// <summary>
+		/// Schreibt die Einstellungen (fehlende mit den Werten aus App.config, appShow N) und startet
+		/// das Programm; läuft es nach iSekunden noch (Timer), wird es beendet. Gibt die Ausgabe zurück.
+		/// </summary>
+		public static string starten(int iSekunden, IDictionary<string, string> oEinstellungen, params string[] aArgumente)
+		{
+			Dictionary<string, string> oWerte = new Dictionary<string, string> {
+				{ "appShow", "N" }, { "exportpfad", Path.Combine(Path.GetTempPath(), "ThgReport") }, { "Debug", "N" },
+				{ "save_thg_trigger", "N" }, { "qims_connection", "" }, { "plzTyp", "1" } };
+			foreach (KeyValuePair<string, string> oWert in oEinstellungen ?? new Dictionary<string, string>())
+			{
+				oWerte[oWert.Key] = oWert.Value;
+			}
+			string sConfig = "<?xml version=\"1.0\"?><configuration><appSettings>";
+			foreach (KeyValuePair<string, string> oWert in oWerte)
+			{
+				sConfig += "<add key=\"" + oWert.Key + "\" value=\"" + oWert.Value + "\" />";
+			}
+			File.WriteAllText(Path.Combine(sOrdner, "ThgReport.exe.config"), sConfig + "</appSettings></configuration>");
+
+			ProcessStartInfo oStart = new ProcessStartInfo("mono", "ThgReport.exe");
+			foreach (string sArgument in aArgumente)
+			{
+				oStart.Arguments += " \"" + sArgument + "\"";
+			}
+			oStart.WorkingDirectory = sOrdner;
+			oStart.UseShellExecute = false;
+			oStart.RedirectStandardOutput = true;
+			oStart.EnvironmentVariables["LANG"] = "de_DE.UTF-8";
+			oStart.EnvironmentVariables["MONO_IOMAP"] = "all";
+			using (Process oProzess = Process.Start(oStart))
+			{
+				System.Threading.Tasks.Task<string> oAusgabe = oProzess.StandardOutput.ReadToEndAsync();
+				if (!oProzess.WaitForExit(iSekunden * 1000))
+				{
+					oProzess.Kill();
+				}
+				oProzess.WaitForExit();
+				return oAusgabe.Result;
+			}
+		}
+	}
+}
