@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
@@ -229,7 +230,8 @@ namespace ADODB
 					aIndexSpalten.Add(aNamen.FindIndex(s => s.Equals(aSpalte[2].ToString(), StringComparison.OrdinalIgnoreCase)));
 				}
 				sIndex = value;
-				aZeilen.Sort(vergleicheZeilen);
+				// stabil wie die Satzreihenfolge bei ADO: gleiche Schlüssel bleiben in der Reihenfolge der Quelle
+				aZeilen = aZeilen.OrderBy(aZeile => aZeile, Comparer<object[]>.Create(vergleicheZeilen)).ToList();
 				iPosition = 0;
 			}
 		}
@@ -260,8 +262,8 @@ namespace ADODB
 			return iErgebnis;
 		}
 
-		// Leere Werte kommen zuerst, Zahlen werden als Zahlen, alles andere als Text ohne
-		// Leerzeichen am Ende verglichen.
+		// Leere Werte kommen zuerst, Zahlen werden als Zahlen, Datumswerte als Datum, alles andere als
+		// Text ohne Leerzeichen am Ende verglichen.
 		private static int vergleicheWerte(object a, object b)
 		{
 			bool bLeerA = a == null || a is DBNull;
@@ -269,6 +271,10 @@ namespace ADODB
 			if (bLeerA || bLeerB)
 			{
 				return bLeerA.CompareTo(bLeerB) * -1;
+			}
+			if (a is DateTime && b is DateTime)
+			{
+				return ((DateTime)a).CompareTo((DateTime)b);
 			}
 			if (a is IConvertible && b is IConvertible && !(a is string) && !(b is string) && !(a is DateTime))
 			{
