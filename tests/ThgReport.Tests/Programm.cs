@@ -11,7 +11,8 @@ namespace ThgReport.Tests
 {
 	public static class Programm
 	{
-		public static readonly string sOrdner = Path.GetDirectoryName(typeof(Programm).Assembly.Location);
+		// CodeBase statt Location: xunit lädt die Testassembly aus einer Schattenkopie ohne ThgReport.exe.
+		public static readonly string sOrdner = Path.GetDirectoryName(new System.Uri(typeof(Programm).Assembly.CodeBase).LocalPath);
 
 		/// <summary>
 		/// Schreibt die Einstellungen (fehlende mit den Werten aus App.config, appShow N) und startet
