@@ -612,11 +612,10 @@ namespace ThgReport
 		
         private void startThgReport()
 		{
-            // The base folder is kept because each operator or month pass overwrites sExportPath
-            // with its own subfolder.
-            string sSavePath = this.sExportPath;
-            
+            // The base folder (set by _1) is kept because each operator or month pass overwrites
+            // sExportPath with its own subfolder.
             this.startThgReport_1();
+            string sSavePath = this.sExportPath;
 
             if (sOperateureTyp.Length > 0)
             {
