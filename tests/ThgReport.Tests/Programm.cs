@@ -1,5 +1,6 @@
 // Testhilfe: startet ThgReport.exe wie ein Benutzer (mono, deutsche Umgebung) mit eigener
 // ThgReport.exe.config; die Tests laufen nacheinander, weil sie sich diese Datei teilen.
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -11,7 +12,8 @@ namespace ThgReport.Tests
 {
 	public static class Programm
 	{
-		public static readonly string sOrdner = Path.GetDirectoryName(typeof(Programm).Assembly.Location);
+		// Ausgabeordner mit ThgReport.exe (Assembly.Location wäre die Schattenkopie, die xunit anlegt).
+		public static readonly string sOrdner = AppDomain.CurrentDomain.BaseDirectory;
 
 		/// <summary>
 		/// Schreibt die Einstellungen (fehlende mit den Werten aus App.config, appShow N) und startet
