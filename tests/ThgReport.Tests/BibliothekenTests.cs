@@ -14,8 +14,8 @@ namespace ThgReport.Tests
 {
 	public class BibliothekenTests
 	{
-		// Wurzel der Arbeitskopie; CodeBase statt Location, weil xunit die Testassembly in einen Schattenordner kopiert.
-		private static readonly string sWurzel = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(BibliothekenTests).Assembly.CodeBase).LocalPath), "../../../../.."));
+		// Wurzel der Arbeitskopie
+		private static readonly string sWurzel = Path.GetFullPath(Path.Combine(Programm.sOrdner, "../../../../.."));
 
 		// Legt eine SQLite-Datei aus einer SQL-Datei des Projekts an, dazu weitere Anweisungen des Tests.
 		private static string datenbank(string sDatei, string sSqlDatei, string sSql)

@@ -1,5 +1,6 @@
 // Testhilfe: startet ThgReport.exe wie ein Benutzer (mono, deutsche Umgebung) mit eigener
 // ThgReport.exe.config; die Tests laufen nacheinander, weil sie sich diese Datei teilen.
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
