@@ -6,6 +6,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using ADODB;
 using ClosedXML.Excel;
 using Tools;
@@ -153,6 +154,45 @@ namespace ThgReport.Tests
 			Programm.starten(60, null, "X~" + sDatei, "1", "", "", "N", "", "N");
 			Assert.Equal(6, File.ReadAllLines(Path.Combine(Path.GetDirectoryName(sDatei), "ThgListe.txt")).Length);
 			Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(sDatei), "ThgReportResult.xlsx")));
+		}
+
+		[Fact]
+		public void Fenster_StartWertetDieEingetippteDateiAus()
+		{
+			// Im Test ist Application.StartupPath der Ordner des Testhosts: die Spezifikation dorthin, wie neben ThgReport.exe.
+			string sSpezifikation = Path.Combine(Application.StartupPath, "ThgReportSpezifikation.mdb");
+			File.Copy(Path.Combine(Programm.sOrdner, "ThgReportSpezifikation.mdb"), sSpezifikation, true);
+			frmThgReport oFenster = new frmThgReport("", "", "", "", "", "", "");
+			Type oTyp = typeof(frmThgReport);
+			string sErgebnisse = ((string)oTyp.GetField("sExportPath", PRIVAT).GetValue(oFenster)).Replace('\\', '/');
+			if (Directory.Exists(sErgebnisse)) Directory.Delete(sErgebnisse, true);
+			TextBox tbPfad = (TextBox)oTyp.GetField("tbPfad", PRIVAT).GetValue(oFenster);
+			Action start = () => oTyp.GetMethod("btStart_Click", PRIVAT).Invoke(oFenster, new object[] { oFenster, EventArgs.Empty });
+			try
+			{
+				oFenster.Show();
+				// Eine Datei, die es nicht gibt: die Meldung (schließt der Timer), nichts wird geschrieben.
+				string sMeldung = null;
+				Timer oTimer = new Timer { Interval = 300 };
+				oTimer.Tick += (o, e) => { foreach (Form f in Application.OpenForms) if (f.Modal) { sMeldung = f.Text; f.Close(); break; } };
+				oTimer.Start();
+				tbPfad.Text = Path.Combine(Path.GetTempPath(), "ThgReportDatei", "fehlt.txt");
+				start();
+				oTimer.Stop();
+				Assert.Equal("DGTHG - Leistungsstatistik", sMeldung);
+				Assert.False(Directory.Exists(sErgebnisse));
+
+				tbPfad.Text = schreibeDatei("Fenster", kopf(), aFaelle);
+				start();
+				Assert.Equal(new[] { "31.21", "102.2", "1.1", "102.2", "86.1" }, File.ReadAllLines(Path.Combine(sErgebnisse, "ThgListe.txt")).Skip(1).Select(s => s.Split(';')[0]));
+				Assert.True(File.Exists(Path.Combine(sErgebnisse, "ThgReportResult.xlsx")));
+			}
+			finally
+			{
+				oFenster.Close();
+				File.Delete(sSpezifikation);
+				if (Directory.Exists(sErgebnisse)) Directory.Delete(sErgebnisse, true);
+			}
 		}
 
 		[Fact]
