@@ -32,16 +32,9 @@ namespace ADODB
 
 		public void Open(string ConnectionString, string UserID, string Password, int Options)
 		{
-			string sDatei = "";
-			foreach (string sTeil in ConnectionString.Split(';'))
-			{
-				int iPos = sTeil.IndexOf('=');
-				if (iPos > 0 && sTeil.Substring(0, iPos).Trim().Equals("Data Source", StringComparison.OrdinalIgnoreCase))
-				{
-					sDatei = sTeil.Substring(iPos + 1).Trim().Replace('\\', '/');
-				}
-			}
-			oSqlite = new SqliteConnection("Data Source=" + sDatei + ";FailIfMissing=True");
+			object oDatei;
+			new System.Data.Common.DbConnectionStringBuilder { ConnectionString = ConnectionString }.TryGetValue("Data Source", out oDatei);
+			oSqlite = new SqliteConnection("Data Source=" + Convert.ToString(oDatei).Replace('\\', '/') + ";FailIfMissing=True");
 			oSqlite.Open();
 		}
 

@@ -32,15 +32,9 @@ namespace Advantage.Data.Provider
 		{
 			get
 			{
-				foreach (string sTeil in (sConnectionString ?? "").Split(';'))
-				{
-					int iPos = sTeil.IndexOf('=');
-					if (iPos > 0 && sTeil.Substring(0, iPos).Trim().Equals("Data Source", StringComparison.OrdinalIgnoreCase))
-					{
-						return sTeil.Substring(iPos + 1).Trim().Replace('\\', '/');
-					}
-				}
-				return "";
+				object oDatei;
+				new DbConnectionStringBuilder { ConnectionString = sConnectionString }.TryGetValue("Data Source", out oDatei);
+				return Convert.ToString(oDatei).Replace('\\', '/');
 			}
 		}
 

@@ -3,9 +3,9 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Mono.Data.Sqlite;
 using QimsDataConnection;
 using Tools;
 using Xunit;
@@ -14,9 +14,6 @@ namespace ThgReport.Tests
 {
 	public class BibliothekenTests
 	{
-		// Wurzel der Arbeitskopie
-		private static readonly string sWurzel = Path.GetFullPath(Path.Combine(Programm.sOrdner, "../../../../.."));
-
 		// Legt eine SQLite-Datei aus einer SQL-Datei des Projekts an, dazu weitere Anweisungen des Tests.
 		private static string datenbank(string sDatei, string sSqlDatei, string sSql)
 		{
@@ -24,35 +21,13 @@ namespace ThgReport.Tests
 			Directory.CreateDirectory(sOrdner);
 			string sPfad = Path.Combine(sOrdner, sDatei);
 			File.Delete(sPfad);
-			using (SqliteConnection oCon = new SqliteConnection("Data Source=" + sPfad))
-			{
-				oCon.Open();
-				using (SqliteCommand oCmd = new SqliteCommand((sSqlDatei == null ? "" : File.ReadAllText(Path.Combine(sWurzel, sSqlDatei))) + sSql, oCon))
-				{
-					oCmd.ExecuteNonQuery();
-				}
-			}
+			Programm.abfragen(sPfad, (sSqlDatei == null ? "" : File.ReadAllText(Path.Combine(Programm.sWurzel, sSqlDatei))) + sSql);
 			return sPfad;
 		}
 
 		private static string abfragen(string sPfad, string sSql)
 		{
-			string s = "";
-			using (SqliteConnection oCon = new SqliteConnection("Data Source=" + sPfad))
-			{
-				oCon.Open();
-				using (SqliteDataReader oReader = new SqliteCommand(sSql, oCon).ExecuteReader())
-				{
-					while (oReader.Read())
-					{
-						for (int i = 0; i < oReader.FieldCount; i++)
-						{
-							s += oReader.GetValue(i) + (i < oReader.FieldCount - 1 ? "|" : ";");
-						}
-					}
-				}
-			}
-			return s;
+			return string.Concat(Programm.abfragen(sPfad, sSql).Select(s => s + ";"));
 		}
 
 		[Fact]

@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Mono.Data.Sqlite;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,6 +16,27 @@ namespace ThgReport.Tests
 	{
 		// CodeBase statt Location: xunit lädt die Testassembly aus einer Schattenkopie ohne ThgReport.exe.
 		public static readonly string sOrdner = Path.GetDirectoryName(new System.Uri(typeof(Programm).Assembly.CodeBase).LocalPath);
+
+		// Wurzel der Arbeitskopie
+		public static readonly string sWurzel = Path.GetFullPath(Path.Combine(sOrdner, "../../../../.."));
+
+		/// <summary>Führt SQL auf der SQLite-Datei aus (fehlt sie, wird sie angelegt); gibt die Zeilen als "a|b|..." zurück.</summary>
+		public static List<string> abfragen(string sPfad, string sSql)
+		{
+			List<string> oZeilen = new List<string>();
+			using (SqliteConnection oCon = new SqliteConnection("Data Source=" + sPfad))
+			{
+				oCon.Open();
+				using (SqliteDataReader oReader = new SqliteCommand(sSql, oCon).ExecuteReader())
+				{
+					while (oReader.Read())
+					{
+						oZeilen.Add(string.Join("|", Enumerable.Range(0, oReader.FieldCount).Select(i => Convert.ToString(oReader.GetValue(i)).Trim())));
+					}
+				}
+			}
+			return oZeilen;
+		}
 
 		/// <summary>
 		/// Schreibt die Einstellungen (fehlende mit den Werten aus App.config, appShow N) und startet

@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Advantage.Data.Provider;
-using Mono.Data.Sqlite;
 using Tools;
 using Xunit;
 
@@ -26,31 +25,14 @@ namespace ThgReport.Tests
 				Directory.Delete(sOrdner, true);
 			}
 			Directory.CreateDirectory(sOrdner);
-			string sQuelle = Programm.sOrdner;
-			while (!File.Exists(Path.Combine(sQuelle, "stubs/Advantage.Data.Provider/qims.sql")))
-			{
-				sQuelle = Path.GetDirectoryName(sQuelle);
-			}
-			ausfuehren(sOrdner, File.ReadAllText(Path.Combine(sQuelle, "stubs/Advantage.Data.Provider/qims.sql")));
+			ausfuehren(sOrdner, File.ReadAllText(Path.Combine(Programm.sWurzel, "stubs/Advantage.Data.Provider/qims.sql")));
 			return sOrdner;
 		}
 
 		/// <summary>Führt SQL auf der qims.db des Ordners aus; gibt die Zeilen als "a|b|..." zurück.</summary>
 		private static List<string> ausfuehren(string sOrdner, string sSql)
 		{
-			List<string> oZeilen = new List<string>();
-			using (SqliteConnection oCon = new SqliteConnection("Data Source=" + sOrdner + "/qims.db"))
-			{
-				oCon.Open();
-				using (SqliteDataReader oReader = new SqliteCommand(sSql, oCon).ExecuteReader())
-				{
-					while (oReader.Read())
-					{
-						oZeilen.Add(string.Join("|", Enumerable.Range(0, oReader.FieldCount).Select(i => Convert.ToString(oReader.GetValue(i)).Trim())));
-					}
-				}
-			}
-			return oZeilen;
+			return Programm.abfragen(sOrdner + "/qims.db", sSql);
 		}
 
 		private static Dictionary<string, string> einstellungen(string sOrdner, string sTrigger)
