@@ -754,13 +754,16 @@ namespace Tools {
 			int i = 0;
 			for (i = 0; i < this.Fields.Count; i++) {
 				field = this.Fields[i];
-				// Wide text fields are quoted with embedded apostrophes doubled. Other fields are
-				// written as their ToString text, and DBNull, whose text is empty, becomes null.
-				// For example, O'Brien, 42 and DBNull give 'O''Brien',42,null.
-				if (field.Type == ADODB.DataTypeEnum.adVarWChar | field.Type == ADODB.DataTypeEnum.adLongVarWChar) {
+				// Wide text fields and all other text values are quoted with embedded apostrophes
+				// doubled, dates are quoted as yyyy-MM-dd HH:mm:ss. Other fields are written as
+				// their invariant text (decimal point), and DBNull, whose text is empty, becomes null.
+				// For example, O'Brien, 42, 1,5 and DBNull give 'O''Brien',42,1.5,null.
+				if (field.Type == ADODB.DataTypeEnum.adVarWChar | field.Type == ADODB.DataTypeEnum.adLongVarWChar | field.Value is string) {
 					s = s + "'" + Convert.ToString(field.Value).Replace("'", "''") + "',";
+				} else if (field.Value is DateTime) {
+					s = s + "'" + ((DateTime)field.Value).ToString("yyyy-MM-dd HH:mm:ss") + "',";
 				} else if (field.Value.ToString().Length > 0) {
-					s = s + field.Value + ",";
+					s = s + Convert.ToString(field.Value, System.Globalization.CultureInfo.InvariantCulture) + ",";
 				} else {
 					s = s + "null" + ",";
 				}

@@ -1,6 +1,6 @@
 /*
  * Creates and shows one frmDebugInfo on the first message, then passes every message to that same
- * form.
+ * form; once the user has closed it, the next message opens a new one.
  */
 using Tools;
 
@@ -17,7 +17,7 @@ namespace Tools
 
 		public void addInfo(string sInfo)
 		{
-			if(frmInfo == null){
+			if(frmInfo == null || frmInfo.IsDisposed){
 				frmInfo = new frmDebugInfo();
 				frmInfo.Show();
 				frmInfo.addInfo(sInfo);

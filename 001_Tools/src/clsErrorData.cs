@@ -409,14 +409,15 @@ namespace Tools
                 try {s = s + "#" + strHinweis + "#" ;} catch{s = s + "# Hinweis nicht lesbar #" ;}
 				// The fallback row has code 9999 and empty identifying fields, with the exception
 				// text and the '#'-delimited arguments placed in Hinweis. It is not counted in
-				// slErrorList, and the Zeile and File slots keep whatever was last assigned to
-				// them.
+				// slErrorList, and Zeile and File are those of this call.
 				oValues[0] = 9999;
 				oValues[1] = "";
 				oValues[2] = "";
 				oValues[3] = "";
 				oValues[4] = "";
 				oValues[5] = e.ToString() + " Info:" + s;
+				oValues[6] = sZeile;
+				oValues[7] = sFileName;
                 try
                 {
                     // If even the fallback insert fails, the error is only printed, and the
@@ -485,17 +486,24 @@ namespace Tools
 				+ "HAVING (((data_error.ErrorKode)=" + lErrorKode.ToString() + "))",con);
 			oleDbCmd.Parameters.AddWithValue("?", sIK ?? "");
 			
-			OleDbDataReader myReader = oleDbCmd.ExecuteReader();
-			while (myReader.Read())
+			try
 			{
-				// Key is the ImportFeld name and value its count; grouping gives each name once,
-				// so Add meets no duplicate key, but a NULL ImportFeld makes GetString throw.
-				sl.Add(myReader.GetString(1), myReader.GetInt32(2));
+				OleDbDataReader myReader = oleDbCmd.ExecuteReader();
+				while (myReader.Read())
+				{
+					// Key is the ImportFeld name and value its count; grouping gives each name once,
+					// so Add meets no duplicate key, but a NULL ImportFeld makes GetString throw.
+					sl.Add(myReader.GetString(1), myReader.GetInt32(2));
+				}
+				myReader.Close();
+				oleDbCmd.Dispose();
 			}
-			myReader.Close();
-			oleDbCmd.Dispose();
-			con.Close();
-			con.Dispose();
+			finally
+			{
+				// also when the query or a row throws
+				con.Close();
+				con.Dispose();
+			}
 			return sl;
 		}
 
@@ -526,17 +534,23 @@ namespace Tools
 				+ "GROUP BY data_error.ErrorKode",con);
 			oleDbCmd.Parameters.AddWithValue("?", sIK ?? "");
 							
-			OleDbDataReader myReader = oleDbCmd.ExecuteReader();
-			while (myReader.Read())
+			try
 			{
-				// Keys here are Int32 codes, not the four-digit strings used in slErrorNames, so
-				// code 1 must be formatted as "0001" to find its text.
-				sl.Add(myReader.GetInt32(0),myReader.GetInt32(1));
+				OleDbDataReader myReader = oleDbCmd.ExecuteReader();
+				while (myReader.Read())
+				{
+					// Keys here are Int32 codes, not the four-digit strings used in slErrorNames, so
+					// code 1 must be formatted as "0001" to find its text.
+					sl.Add(myReader.GetInt32(0),myReader.GetInt32(1));
+				}
+				myReader.Close();
+				oleDbCmd.Dispose();
 			}
-			myReader.Close();
-			oleDbCmd.Dispose();
-			con.Close();
-			con.Dispose();
+			finally
+			{
+				con.Close();
+				con.Dispose();
+			}
 			return sl;
 		}
 	

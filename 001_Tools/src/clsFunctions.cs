@@ -37,8 +37,8 @@ namespace Tools
 			try
 			{
 				
-				System.IO.StreamReader objsr = new System.IO.StreamReader(sFilename,Encoding.Default);
-				
+				// using closes the file also when reading stops early.
+				using (System.IO.StreamReader objsr = new System.IO.StreamReader(sFilename,Encoding.Default))
 				while((str = objsr.ReadLine()) != null)
 				{
 					// Kommentare überlesen
@@ -125,10 +125,17 @@ namespace Tools
 		{
 			// Splits the rounded text at the comma and puts a '.' before every three integer
 			// digits from the right. Example: 1234567.891 with two places rounds to "1234567,89"
-			// and becomes "1.234.567,89 €".
+			// and becomes "1.234.567,89 €". A leading sign is set aside first, so it is not
+			// counted as a digit: -123.5 gives "-123,50 €".
 			string sBloecke = "";
 			string sGanzes = "";
+			string sVorzeichen = "";
 			string sTemp= getDoubleAsStringRound(dbTemp, iStellen, bFillRight, bWithNegativExp, bWithPositivExp);
+			if (sTemp.StartsWith("-") || sTemp.StartsWith("+"))
+			{
+				sVorzeichen = sTemp.Substring(0, 1);
+				sTemp = sTemp.Substring(1);
+			}
 			int iPos = sTemp.IndexOf(',');
 			if(iPos > -1)
 			{
@@ -150,7 +157,7 @@ namespace Tools
 				sBloecke = sTemp;
 			}
 			
-			return (sBloecke + sGanzes + " €");
+			return (sVorzeichen + sBloecke + sGanzes + " €");
 		}
 		
         /// <summary>
