@@ -17,19 +17,24 @@ namespace QimsDataConnection
 
         }
 
-        public void openOleDbConnection()
+        public bool openOleDbConnection()
         {
+            bool bOpened = false;
+
             try
             {
                 
                     oOleDbConnection = new OleDbConnection(getOleDbConnectionString());
                
                 oOleDbConnection.Open();
+                bOpened = true;
             }
             catch (OleDbException ex)
             {
                 Console.WriteLine(ex.ToString());
             }
+
+            return bOpened;
         }
 
         public bool openAdoDbConnection()

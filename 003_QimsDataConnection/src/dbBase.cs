@@ -20,7 +20,10 @@ namespace QimsDataConnection
             DateTime oDateTime = new DateTime(0);
             if (sDatum.Length > 0)
             {
-                iZeit = Convert.ToInt32(sZeit);
+                if (sZeit.Length > 0)
+                {
+                    iZeit = Convert.ToInt32(sZeit);
+                }
 
                 if (iZeit > 23)  //fehlerhafte Daten in der Quadra DB
                 {

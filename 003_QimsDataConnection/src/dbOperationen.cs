@@ -74,12 +74,13 @@ namespace QimsDataConnection
 			// alle Prazeduren zu Operation
 			oDBProzeduren.MySeek(oSeekValue, SeekEnum.adSeekFirstEQ);
 			
-			while  ((oDBProzeduren.EOF==false) &&  ((oDBProzeduren.Fields["SE_FP"].Value).ToString() != "J")
+			while  ((oDBProzeduren.EOF==false)
 				&& ((oDBProzeduren.Fields["Relakey"].Value).ToString() == sRelakey)  // alle Procerduren bestätigen
 				)
 			{
           
-				string sOPSKode = oDBProzeduren.getOpsKodes() ;
+				// Prozeduren mit Seitenweißer Abrechnung werden übersprungen
+				string sOPSKode = ((oDBProzeduren.Fields["SE_FP"].Value).ToString() != "J") ? oDBProzeduren.getOpsKodes() : "";
           
 				if(sOPSKode.Length > 0 )
 				{
@@ -122,14 +123,14 @@ namespace QimsDataConnection
 			// alle Prazeduren zu Operation
 			oDBProzeduren.MySeek(oSeekValue, SeekEnum.adSeekFirstEQ);
 			
-			while  ((oDBProzeduren.EOF==false) &&  ((oDBProzeduren.Fields["SE_FP"].Value).ToString() != "J")
+			while  ((oDBProzeduren.EOF==false)
 				&& ((oDBProzeduren.Fields["Relakey"].Value).ToString() == sRelakey)  // alle Procerduren bestätigen
 				)
 			{
           
 				string sQuadra = (oDBProzeduren.Fields["LE_QC"].Value).ToString().Replace(",",".")+";" ;
           
-				if(sQuadra.Length > 2 )
+				if(sQuadra.Length > 2 && (oDBProzeduren.Fields["SE_FP"].Value).ToString() != "J")// keine Seitenweiße Abrechnug
 				{
 					if( sKodes.IndexOf(sQuadra) > -1)
 					{
@@ -152,7 +153,7 @@ namespace QimsDataConnection
 			DateTime oDateTime = new DateTime(0);
 			if (sOpDatum.Length > 0)
 			{
-                if(Convert.ToDouble(sOpEnde) < 1)
+                if(sOpEnde.Length == 0 || Convert.ToDouble(sOpEnde) < 1)
                 {
                     sOpEnde = getOpTimeDeleted("OP_ENDE"); //wenn die normale OP-Ende-Zeit nicht gefüllt ist, schaue ob die alten ADS-Felder mit Zeiten vorhanden sind
                 }
@@ -188,7 +189,7 @@ namespace QimsDataConnection
         int iPos;
 			if (sOpDatum.Length > 0)
 			{
-                if (Convert.ToDouble(sOpAnfang) < 1)
+                if (sOpAnfang.Length == 0 || Convert.ToDouble(sOpAnfang) < 1)
                 {
                     sOpAnfang = getOpTimeDeleted("OP_ANF"); //wenn die normale OP-Anfangs-Zeit nicht gefüllt ist, schaue ob die alten ADS-Felder mit Zeiten vorhanden sind
                 }
@@ -226,7 +227,7 @@ namespace QimsDataConnection
 			DateTime oDateTime = new DateTime(0);
 			if (sOpDatum.Length > 0)
 			{
-                if (Convert.ToDouble(sOpAnfang) < 1)
+                if (sOpAnfang.Length == 0 || Convert.ToDouble(sOpAnfang) < 1)
                 {
                     sOpAnfang = getOpTimeDeleted("OP_ANF"); //wenn die normale OP-Anfangs-Zeit nicht gefüllt ist, schaue ob die alten ADS-Felder mit Zeiten vorhanden sind
                 }

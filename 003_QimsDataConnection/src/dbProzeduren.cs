@@ -98,6 +98,15 @@ namespace QimsDataConnection
 				sQC = (this.Fields["LE_QC"].Value).ToString().TrimEnd().Replace(",", ".");
 				sQCVer = (this.Fields["OPS_VER"].Value).ToString().TrimEnd();
 				
+				if(sQC.Length > 5)
+				{
+					sQC = sQC.Substring(0,6);
+				}
+				
+				if (sQCVer.Length < 1 )
+				{
+					sQCVer = "24";
+				}
 				
 				oSeekValue[0] = sQC;
 				oSeekValue[1] = sQCVer;
