@@ -336,6 +336,7 @@ INSERT INTO Gefaesse_Items (Name) VALUES ('49.1');
 INSERT INTO Gefaesse_Items (Name) VALUES ('50.1');
 INSERT INTO Gefaesse_Items (Name) VALUES ('51.1');
 INSERT INTO Gefaesse_Items (Name) VALUES ('52.11');
+INSERT INTO Gefaesse_Items (Name) VALUES ('52.12');
 INSERT INTO Gefaesse_Items (Name) VALUES ('53.1');
 INSERT INTO Gefaesse_Items (Name) VALUES ('54.1');
 INSERT INTO Gefaesse_Items (Name) VALUES ('55.1');
@@ -1102,7 +1103,7 @@ INSERT INTO Gefaesse_Exportfields (Name, Beschreibung, ExcelSheet, Zelle_Normal)
 INSERT INTO Gefaesse_Exportfields (Name, Beschreibung, ExcelSheet, Zelle_Normal) VALUES ('49.1', 'Gefäßchirurgie', 7, 'C51');
 INSERT INTO Gefaesse_Exportfields (Name, Beschreibung, ExcelSheet, Zelle_Normal) VALUES ('50.1', 'Gefäßchirurgie', 7, 'C52');
 INSERT INTO Gefaesse_Exportfields (Name, Beschreibung, ExcelSheet, Zelle_Normal) VALUES ('51.1', 'Gefäßchirurgie', 7, 'C53');
-INSERT INTO Gefaesse_Exportfields (Name, Beschreibung, ExcelSheet, Zelle_Normal) VALUES ('52.1', 'Gefäßchirurgie, Item 52.11 und 43.12', 7, 'C54');
+INSERT INTO Gefaesse_Exportfields (Name, Beschreibung, ExcelSheet, Zelle_Normal) VALUES ('52.1', 'Gefäßchirurgie, Item 52.11 und 52.12', 7, 'C54');
 INSERT INTO Gefaesse_Exportfields (Name, Beschreibung, ExcelSheet, Zelle_Normal) VALUES ('53.1', 'Gefäßchirurgie', 7, 'C55');
 INSERT INTO Gefaesse_Exportfields (Name, Beschreibung, ExcelSheet, Zelle_Normal) VALUES ('54.1', 'Gefäßchirurgie', 7, 'C56');
 INSERT INTO Gefaesse_Exportfields (Name, Beschreibung, ExcelSheet, Zelle_Normal) VALUES ('55.1', 'Gefäßchirurgie', 7, 'C57');

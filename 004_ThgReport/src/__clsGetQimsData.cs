@@ -26,7 +26,10 @@ namespace ThgReport
 
 		public void close()
 		{
-			closeRecordSets();
+			if( oDBOperationen != null )
+			{	// --- nur nach geöffneter Verbindung
+				closeRecordSets();
+			}
 			closeConnection();
 		}
 
@@ -169,7 +172,7 @@ namespace ThgReport
 					System.Convert.ToInt32( sGeburt.Substring( 3, 2 ) ),
 					System.Convert.ToInt32( sGeburt.Substring( 0, 2 ) ), 0, 0, 0, 0 );
 				TimeSpan oLebensjahre	= new TimeSpan( dtOPDatum.Ticks - dtGeburt.Ticks );
-				oOpItem.lAlter			= System.Convert.ToInt64( oLebensjahre.TotalDays / 365 );
+				oOpItem.lAlter			= System.Convert.ToInt64( Math.Floor( oLebensjahre.TotalDays / 365 ) );
 			}
 			return oOpItem;
 		}

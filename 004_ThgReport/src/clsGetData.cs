@@ -54,22 +54,24 @@ namespace ThgReport
 		private void readFile()
 		{
 			//Dateiinhalt mit der Datei assoziieren.
-			System.IO.StreamReader sr = new System.IO.StreamReader(sFileName, System.Text.Encoding.Default);
-			//Inhalt der Textdatei einlesen
-			string str = sr.ReadLine().Replace("\"", null);
-			str = str.Replace(" ", "");
-
-			Header = str;
-			if ( checkHeader(str) )
+			using ( System.IO.StreamReader sr = new System.IO.StreamReader(sFileName, System.Text.Encoding.Default) )
 			{
-				//Zeile lesen
-				while ( ( str = sr.ReadLine() ) != null ) 
+				//Inhalt der Textdatei einlesen
+				string str = sr.ReadLine().Replace("\"", null);
+				str = str.Replace(" ", "");
+
+				Header = str;
+				if ( checkHeader(str) )
 				{
-					str = str.Replace(" ", "");
-					if ( checkRow(str) )
+					//Zeile lesen
+					while ( ( str = sr.ReadLine() ) != null ) 
 					{
-						clsOpItem oOpItem = getOpItem(str);
-						addOpToFallList(oOpItem);
+						str = str.Replace(" ", "");
+						if ( checkRow(str) )
+						{
+							clsOpItem oOpItem = getOpItem(str);
+							addOpToFallList(oOpItem);
+						}
 					}
 				}
 			}
@@ -546,7 +548,8 @@ namespace ThgReport
 					iCounter = iCounter + 1;
 
 					qims_setDataToString();
-					if ( checkRow(sZeile) )
+					// eine Zeile, die nicht vollständig gelesen werden konnte, ist leer
+					if ( sZeile.Length > 0 && checkRow(sZeile) )
 					{
 						clsOpItem oOpItem = getOpItem(sZeile);
 						addOpToFallList(oOpItem);
@@ -697,9 +700,9 @@ namespace ThgReport
 				}
 				drQIMS.Close();
 
-				if ( bKodesFound ) //Status wieder auf Blank setzen
+				if ( bKodesFound ) //Status der gelesenen Aufträge wieder auf Blank setzen
 				{
-					cmdTemp.CommandText = "UPDATE TR_TRAN SET STATUS = '   ' WHERE TYP='CALTHG' AND STATUS = 'NEW' ; // SELECT RELAKEY FROM TR_TRAN WHERE TYP='CALTHG' AND STATUS = 'NEW'";
+					cmdTemp.CommandText = "UPDATE TR_TRAN SET STATUS = '   ' WHERE TYP='CALTHG' AND STATUS = 'NEW' AND RELAKEY IN(" + sKodes.Substring(0,sKodes.Length-1) + ") ; // SELECT RELAKEY FROM TR_TRAN WHERE TYP='CALTHG' AND STATUS = 'NEW'";
 					cmdTemp.ExecuteNonQuery();
 				}
 
@@ -712,6 +715,7 @@ namespace ThgReport
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.ToString());
+				sKodes = "";
 			}
 			return sKodes;
 		}
@@ -783,6 +787,7 @@ namespace ThgReport
 			catch(Exception ex)
 			{
 				oError.writeError(ex.ToString());
+				sZeile = "";
 			}
 		}
 
@@ -836,7 +841,7 @@ namespace ThgReport
 
 		private string qims_setDataToString_Alter()
 		{
-			string sRC = "";
+			string sRC = ";;";
 			string sGebDatum = drQIMS.GetValue(drQIMS.GetOrdinal("geb_datum")).ToString().Trim();
 			string sOpDatum = drQIMS.GetValue(drQIMS.GetOrdinal("op_datum")).ToString().Trim();
 
@@ -884,7 +889,7 @@ namespace ThgReport
 
 		private string qims_setDataToString_OPDatum()
 		{
-			string sOpDatum = ";";
+			string sOpDatum = "";
 			if ( !drQIMS.IsDBNull(drQIMS.GetOrdinal("op_datum")) )
 			{
 				DateTime dtOPDatum = drQIMS.GetDateTime(drQIMS.GetOrdinal("op_datum"));

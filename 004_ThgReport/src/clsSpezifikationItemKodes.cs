@@ -38,12 +38,18 @@ namespace ThgReport
       oDBItems = new MyAdoRecordSetClass();
       oDBKodes = new MyAdoRecordSetClass();
       openConnection();
-      buildSortedList("Herzchirurgie");
-      buildSortedList("Gefaesse");
-      buildSortedList("Thorax");
-      buildSortedList("AHF_J");
-      buildSortedList("AHF_N");
-      closeConnection();
+      try
+      {
+        buildSortedList("Herzchirurgie");
+        buildSortedList("Gefaesse");
+        buildSortedList("Thorax");
+        buildSortedList("AHF_J");
+        buildSortedList("AHF_N");
+      }
+      finally
+      {
+        closeConnection();
+      }
     }
     //===========================
     private bool openConnection()

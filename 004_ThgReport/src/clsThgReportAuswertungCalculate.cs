@@ -55,7 +55,7 @@ namespace ThgReport
 		{
 			bool blnFound = false;
 
-			bIsMinimalinvasiv = false;
+			bIsMinimalinvasiv = oOpItem.is_Herz("105");
 
             // Setze für HLM-OPs das HLM-Flag
             // ---------------------------------
@@ -2367,6 +2367,10 @@ namespace ThgReport
             {
                 oOpItem.sItemNameForExport4 = "ZE.016";
             }
+            else if (oOpItem.sOpsKodes.IndexOf("5-546.3") > -1 && (oOpItem.sOpsKodes.IndexOf("5-896.1B") > -1 || oOpItem.sOpsKodes.IndexOf("5-896.2B") > -1 || oOpItem.sOpsKodes.IndexOf("5-986.2X") > -1 || oOpItem.sOpsKodes.IndexOf("5-896.XB") > -1))
+            {
+                oOpItem.sItemNameForExport4 = "ZE.019";
+            }
             else if (oOpItem.sOpsKodes.IndexOf("5-343.3") > -1 || oOpItem.sOpsKodes.IndexOf("5-343.6") > -1 || oOpItem.sOpsKodes.IndexOf("5-546.3") > -1)
             {
                 oOpItem.sItemNameForExport4 = "ZE.017";
@@ -2374,13 +2378,6 @@ namespace ThgReport
             else if (oOpItem.sOpsKodes.IndexOf("1-632.0") > -1 || oOpItem.sOpsKodes.IndexOf("5-431.20") > -1)
             {
                 oOpItem.sItemNameForExport4 = "ZE.018";
-            }
-            else if (oOpItem.sOpsKodes.IndexOf("5-546.3") > -1)
-            {
-                if (oOpItem.sOpsKodes.IndexOf("5-896.1b") > -1 || oOpItem.sOpsKodes.IndexOf("5-896.2b") > -1 || oOpItem.sOpsKodes.IndexOf("5-986.2x") > -1 || oOpItem.sOpsKodes.IndexOf("5-896.xb") > -1)
-                {
-                    oOpItem.sItemNameForExport4 = "ZE.019";
-                }
             }
 		}
 

@@ -31,8 +31,14 @@ namespace ThgReport
 			oProgressbar.InitProgressBar(10, "Index");
 
 			openConnection();
-			readLists();
-			closeConnection();
+			try
+			{
+				readLists();
+			}
+			finally
+			{
+				closeConnection();
+			}
 		}
 
         private void readLists()

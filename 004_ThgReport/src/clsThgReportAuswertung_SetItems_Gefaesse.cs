@@ -357,7 +357,7 @@ namespace ThgReport
                 addOpToList("51.1", oOpItem);
                 return;
             }
-            if (oOpItem.is_Gefaesse("52.11") && oOpItem.is_Gefaesse("43.12"))
+            if (oOpItem.is_Gefaesse("52.11") && oOpItem.is_Gefaesse("52.12"))
             {
                 addOpToList("52.1", oOpItem);
                 return;

@@ -111,8 +111,9 @@ namespace ThgReport
 
 
         /// <summary>
-        /// System.Timers.Timer raises Elapsed on a pool thread every interval whether or not the
-        /// previous run has finished. lIsWorking makes a tick that arrives during a run do nothing.
+        /// System.Timers.Timer raises Elapsed every interval whether or not the previous run has
+        /// finished; SynchronizingObject hands it to the form's thread. lIsWorking makes a tick
+        /// that arrives during a run do nothing.
         /// </summary>
         public void OnTimeEventOP(object source, ElapsedEventArgs e)
         {
@@ -586,10 +587,17 @@ namespace ThgReport
         private void runThgReportOnTimerOP()
         {
             lIsWorking = true;
-            startThgReport_2();
-            startThgReport_4(2);            
-            oProgressbar.setTextInfoLeftTop("THG Job fertig ");
-            lIsWorking = false;
+            try
+            {
+                startThgReport_2();
+                startThgReport_4(2);            
+                oProgressbar.setTextInfoLeftTop("THG Job fertig ");
+            }
+            finally
+            {
+                // auch nach einem Fehler kommt der nächste Durchgang
+                lIsWorking = false;
+            }
         }
         /// <summary>
         /// The first pass runs all four steps before the timer is armed. Every 3000 ms after that,
@@ -605,6 +613,7 @@ namespace ThgReport
             lIsWorking = false;
             qsTimer = new System.Timers.Timer(3000);
             qsTimer.Elapsed += new ElapsedEventHandler(OnTimeEventOP);
+            qsTimer.SynchronizingObject = this;
             qsTimer.AutoReset = true;
             qsTimer.Enabled = true;
         }
