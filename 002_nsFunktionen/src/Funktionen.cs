@@ -127,7 +127,7 @@ namespace nsFunktionen
 			{
 				strFileName = openFileDialog1.FileName;
 			}
-			
+			openFileDialog1.Dispose();
 
 			return strFileName;
 		}
