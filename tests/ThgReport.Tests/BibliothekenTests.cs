@@ -61,7 +61,7 @@ namespace ThgReport.Tests
 				+ "1         fall.csv: mehrfach vorkommende Fallnummern (diese Fälle wurden nicht importiert!" + n
 				+ "          IK: 260100106 Fallnummer: 4711" + n, s);
 			Assert.Equal("1008|4711|PLZ|3|fall.csv;1008|4712|PLZ|4|fall.csv;1999|4711|Fallnummer|5|fall.csv;1999|4711|Fallnummer|6|fall.csv;"
-				+ "1|4713|Name|7|fall.csv;9999|||7|fall.csv;6000|4715|Feld|9|ops.csv;",
+				+ "1|4713|Name|7|fall.csv;9999|||8|ops.csv;6000|4715|Feld|9|ops.csv;",
 				abfragen(sPfad, "SELECT ErrorKode, [KH-internes-Kennzeichen], ImportFeld, Zeile, File FROM data_error ORDER BY ID"));
 			Assert.Contains("FormatException", abfragen(sPfad, "SELECT Hinweis FROM data_error WHERE ErrorKode = 9999"));
 			Assert.Contains("#4714##Feld##w#", abfragen(sPfad, "SELECT Hinweis FROM data_error WHERE ErrorKode = 9999"));
@@ -99,15 +99,15 @@ namespace ThgReport.Tests
 				s += oFall.Key + " " + oFallItem.sName.Trim() + " " + oFallItem.sVerstorben + ":";
 				foreach (DictionaryEntry oOp in oFallItem.oOperationen)
 				{
-					s += " " + oOp.Key + "=" + ((clsOpItem)oOp.Value).sOpsKodes + "/" + ((clsOpItem)oOp.Value).iAnzahlVorOp;
+					s += " " + oOp.Key + "=" + ((clsOpItem)oOp.Value).sOpsKodes + "/" + ((clsOpItem)oOp.Value).iAnzahlVorOp + "/" + ((clsOpItem)oOp.Value).lAlter;
 				}
 				s += "\n";
 			}
-			Assert.Equal("000010012025000005 Müller N: 202511050800-1=5-351.02/0\n"
-				+ "000010012026000001 Müller N: 202602120830-2=5-361.03/1\n"
-				+ "000010022026000002 Schmidt J: 202605200915-1=5-351.02/0 202605221400-2=5-381.02/1\n"
-				+ "000010032026000003 Weber N: 202609031000-1=5-381.02;5-361.03/0\n"
-				+ "000010042026000004 Fischer N: 202612140745-1=5-324.31/0\n", s);
+			Assert.Equal("000010012025000005 Müller N: 202511050800-1=5-351.02/0/75\n"
+				+ "000010012026000001 Müller N: 202602120830-2=5-361.03/1/75\n"
+				+ "000010022026000002 Schmidt J: 202605200915-1=5-351.02/0/63 202605221400-2=5-381.02/1/63\n"
+				+ "000010032026000003 Weber N: 202609031000-1=5-381.02;5-361.03/0/78\n"
+				+ "000010042026000004 Fischer N: 202612140745-1=5-324.31/0/55\n", s);
 		}
 
 		[Fact]
@@ -121,7 +121,12 @@ namespace ThgReport.Tests
 			oAdapter.sDatabasePfad = qimsDatenbank(
 				"INSERT INTO qs_op (RELAKEY, OP_DATUM, OP_ANF, OP_ENDE) VALUES ('0000100420260000040000000002', '2026-12-20', '0,00', '25,10');"
 				+ "INSERT INTO qs_tx1 (RELAKEY, T1, T2) VALUES ('0000100420260000040000000002', '6,15', '9,00');"
-				+ "INSERT INTO qs_leall (RELAKEY, OPS_301, LE_QC, OPS_VER) VALUES ('0000100420260000040000000002', '', '99,99', '2026');");
+				+ "INSERT INTO qs_leall (RELAKEY, OPS_301, LE_QC, OPS_VER) VALUES ('0000100420260000040000000002', '', '99,99', '2026');"
+				// eine ohne OP-Zeiten, ihre erste Prozedur mit Seitenweißer Abrechnung
+				+ "INSERT INTO qs_op (RELAKEY, OP_DATUM, OP_ANF, OP_ENDE) VALUES ('0000100420260000040000000003', '2026-12-21', NULL, NULL);"
+				+ "INSERT INTO qs_tx1 (RELAKEY, T1, T2) VALUES ('0000100420260000040000000003', '7,05', '8,10');"
+				+ "INSERT INTO qs_leall (RELAKEY, OPS_301, LE_QC, OPS_VER, SE_FP) VALUES ('0000100420260000040000000003', '5-000.00', '', '2026', 'J'),"
+				+ " ('0000100420260000040000000003', '5-351.02', '35,10', '2026', 'N');");
 			Assert.True(oAdapter.openAdoDbConnection());
 			clsErrorFileAusgabe oDatei = fehlerDatei();
 			dbOperationen oOp = new dbOperationen();
@@ -139,6 +144,11 @@ namespace ThgReport.Tests
 			Assert.Equal(new DateTime(2026, 12, 20, 6, 15, 0), oOp.getOPAnfang());
 			Assert.Equal(new DateTime(2026, 12, 20, 23, 59, 0), oOp.getOPEnde());
 			Assert.Equal("", oOp.getOPSKodes(false));
+			oOp.MoveNext();
+			Assert.Equal(new DateTime(2026, 12, 21, 7, 5, 0), oOp.getOPAnfang());
+			Assert.Equal(new DateTime(2026, 12, 21, 8, 10, 0), oOp.getOPEnde());
+			Assert.True(oOp.isOpsKode("5-351.02;"));
+			Assert.True(oOp.isQuadra("35.10;"));
 
 			dbBase oBase = new dbBase();
 			oBase.Connection = oAdapter.oAdoDbConnection;
@@ -161,20 +171,20 @@ namespace ThgReport.Tests
 		[Fact]
 		public void MyAdoRecordSetHilfen()
 		{
-			string sPfad = datenbank("rs.db", null, "CREATE TABLE t (ID INTEGER, Name TEXT, Zahl INTEGER);"
-				+ "INSERT INTO t VALUES (2, 'O''Brien', NULL), (1, NULL, 42); CREATE INDEX t_ID ON t (ID);");
+			string sPfad = datenbank("rs.db", null, "CREATE TABLE t (ID INTEGER, Name TEXT, Zahl INTEGER, Betrag REAL, Datum DATETIME);"
+				+ "INSERT INTO t VALUES (2, 'O''Brien', NULL, 1.5, '2026-05-20 14:00:00'), (1, NULL, 42, NULL, NULL); CREATE INDEX t_ID ON t (ID);");
 			ADODB.ConnectionClass oCon = new ADODB.ConnectionClass();
 			oCon.Open("Data Source=" + sPfad, "", "", -1);
 			MyAdoRecordSetClass oRs = new MyAdoRecordSetClass();
 			oRs.Open("t", oCon, ADODB.CursorTypeEnum.adOpenKeyset, ADODB.LockTypeEnum.adLockReadOnly, 2);
 			Assert.True(oRs.IsField("Name"));
 			Assert.False(oRs.IsField("name"));
-			Assert.Equal("2,'O''Brien',null", oRs.GetValuesAsSqlString());
+			Assert.Equal("2,'O''Brien',null,1.5,'2026-05-20 14:00:00'", oRs.GetValuesAsSqlString());
 			Assert.True(oRs.IsDBNull("Zahl"));
 			Assert.False(oRs.IsDBNull("Name"));
 			oRs.Index = "ID";
 			Assert.True(oRs.MySeek(new object[] { 1 }, ADODB.SeekEnum.adSeekFirstEQ));
-			Assert.Equal("1,'',42", oRs.GetValuesAsSqlString());
+			Assert.Equal("1,'',42,null,null", oRs.GetValuesAsSqlString());
 			Assert.False(oRs.MySeek(new object[] { 3 }, ADODB.SeekEnum.adSeekFirstEQ));
 			Assert.True(oRs.EOF);
 
@@ -201,6 +211,9 @@ namespace ThgReport.Tests
 			Assert.Equal("x", clsFunctions.getIniString(sIni, "Export", "Ziel", "-"));
 			Assert.Equal("-", clsFunctions.getIniString(sIni, "Export", "a", "-"));
 			Assert.Equal("-", clsFunctions.getIniString(sIni + ".fehlt", "Export", "Ziel", "-"));
+			// gelesen bleibt die Datei nicht offen und lässt sich gleich neu schreiben
+			File.WriteAllText(sIni, "[Import]\nPfad=neu\n");
+			Assert.Equal("neu", clsFunctions.getIniString(sIni, "Import", "Pfad", "-"));
 		}
 
 		[Fact]
@@ -227,6 +240,7 @@ namespace ThgReport.Tests
 			Assert.Equal("1.234.567,89 €", clsFunctions.getDoubleAsEuroString(1234567.891, 2, false, false, false));
 			Assert.Equal("1.000 €", clsFunctions.getDoubleAsEuroString(999.5, 0, false, false, false));
 			Assert.Equal("999,00 €", clsFunctions.getDoubleAsEuroString(999, 2, true, false, false));
+			Assert.Equal("-123,50 €", clsFunctions.getDoubleAsEuroString(-123.5, 2, false, false, false));
 
 			Assert.True(clsFunctions.getJ2Bool("J", false));
 			Assert.False(clsFunctions.getJ2Bool("N", true));
@@ -291,9 +305,13 @@ namespace ThgReport.Tests
 			int iFenster = 0;
 			foreach (Form f in Application.OpenForms) if (f is frmDebugInfo) iFenster++;
 			Assert.Equal(1, iFenster);
-			frmDebugInfo oInfo = (frmDebugInfo)typeof(clsDebugInfo).GetField("frmInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oDebug);
-			Assert.Equal("eins zwei", oInfo.Controls["rtInfo"].Text);
-			oInfo.Close();
+			Func<frmDebugInfo> info = () => (frmDebugInfo)typeof(clsDebugInfo).GetField("frmInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oDebug);
+			Assert.Equal("eins zwei", info().Controls["rtInfo"].Text);
+			info().Close();
+			// nach dem Schließen zeigt die nächste Meldung ein neues Fenster
+			oDebug.addInfo("drei");
+			Assert.Equal("drei", info().Controls["rtInfo"].Text);
+			info().Close();
 			oFenster.Close();
 		}
 	}

@@ -257,17 +257,21 @@ namespace ThgReport.Tests
 		{
 			clsSpezifikationItemKodes oKodes = spezifikation();
 			clsOpItem[] aOps = { operation(65, "5-361.03"), operation(65, "5-361.03;5-351.02"), operation(65, "5-351.02"), operation(10, "5-351.02"),
-				operation(65, "5-381.02"), operation(10, "5-381.02"), operation(65, "5-351.02") };
+				operation(65, "5-381.02"), operation(10, "5-381.02"), operation(65, "5-351.02"), operation(65, "5-546.3;5-896.1B"), operation(65, "") };
 			aOps[6].sEMAH = "J";
 			foreach (clsOpItem oOp in aOps)
 			{
 				clsOpItem o = oOp;
 				oKodes.setSpezifikationsitemsToSortedList(ref o);
 			}
+			// Aortenchirurgie, minimalinvasiv (Item 105)
+			aOps[8].oItemTrefferHerzchirurgie.Add("27.1", 1);
+			aOps[8].oItemTrefferHerzchirurgie.Add("105", 1);
 			clsThgReportAuswertungCalculate oCalculate = new clsThgReportAuswertungCalculate { oProgressbar = new clsProgressbar(), oFallListe = fallListe(aOps) };
 			oCalculate.start();
-			Assert.Equal(new[] { "31.21", "31.4", "1.1", "86.1", "102.2", "98h.1", "86.1" }, aOps.Select(o => o.sItemNameForExport));
+			Assert.Equal(new[] { "31.21", "31.4", "1.1", "86.1", "102.2", "98h.1", "86.1", "102.2", "27.2" }, aOps.Select(o => o.sItemNameForExport));
 			Assert.Equal("ZE.001", aOps[4].sItemNameForExport4);
+			Assert.Equal("ZE.019", aOps[7].sItemNameForExport4);
 			Assert.Equal("", aOps[5].sItemNameForExport4);
 		}
 
@@ -285,10 +289,13 @@ namespace ThgReport.Tests
 			// Thorax: nur das erste Item der Reihenfolge (9.1 vor 3.1).
 			clsOpItem oThorax = operation(65, "");
 			foreach (string sItem in new[] { "3.1", "9.1" }) oThorax.oItemTrefferThorax.Add(sItem, 1);
-			SortedList oFaelle = fallListe(oGefaess, oThorax);
+			// 52.11 mit 52.12 zählt unter 52.1
+			clsOpItem oGefaess52 = operation(65, "");
+			foreach (string sItem in new[] { "52.11", "52.12" }) oGefaess52.oItemTrefferGefaesse.Add(sItem, 1);
+			SortedList oFaelle = fallListe(oGefaess, oThorax, oGefaess52);
 			new clsThgReportAuswertung_SetItems_Gefaesse { oProgressbar = new clsProgressbar(), oSL_Faelle = oFaelle, oSL_Result = oExport.oResultList_Gefaesse }.start();
 			new clsThgReportAuswertung_SetItems_Thorax { oProgressbar = new clsProgressbar(), oSL_Faelle = oFaelle, oSL_Result = oExport.oResultList_Thorax }.start();
-			Assert.Equal(new[] { 1, 0, 1 }, new[] { anzahl(oExport.oResultList_Gefaesse, "17.1"), anzahl(oExport.oResultList_Gefaesse, "7.1"), anzahl(oExport.oResultList_Gefaesse, "32.1") });
+			Assert.Equal(new[] { 1, 0, 1, 1 }, new[] { anzahl(oExport.oResultList_Gefaesse, "17.1"), anzahl(oExport.oResultList_Gefaesse, "7.1"), anzahl(oExport.oResultList_Gefaesse, "32.1"), anzahl(oExport.oResultList_Gefaesse, "52.1") });
 			Assert.Equal(new[] { "32.1", "", "9.1" }, new[] { oGefaess.sItemNameForExport_Gefaess, oGefaess.sItemNameForExport_Thorax, oThorax.sItemNameForExport_Thorax });
 			Assert.Equal(new[] { 1, 0 }, new[] { anzahl(oExport.oResultList_Thorax, "9.1"), anzahl(oExport.oResultList_Thorax, "3.1") });
 

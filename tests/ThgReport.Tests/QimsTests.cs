@@ -140,12 +140,46 @@ namespace ThgReport.Tests
 			// Der erste Durchgang des Timers nach _1 (Exportpfad, Fehlerdatei) und vor dem Stellen des Timers.
 			aufrufen(oForm, "startThgReport_2");
 			aufrufen(oForm, "startThgReport_4", 2);
-			oError.close();
-			oCon.Close();
 
 			Assert.Empty((SortedList)feld(oForm, "oDataList"));
 			Assert.False(File.Exists(Path.Combine(sOrdner, "ThgListe.txt")));
 			Assert.StartsWith("Fehler beim Einlesen der Daten", ((Label)feld(feld(oForm, "oProgressbar"), "TextInfoLeftTop")).Text);
+
+			// Ein Timer-Durchgang, der scheitert (ohne Spezifikation neben dem Testhost), lässt den nächsten zu.
+			ausfuehren(sOrdner, "INSERT INTO tr_tran VALUES ('0000100420260000040000000001', 'CALTHG', 'NEW')");
+			File.Delete(Path.Combine(Application.StartupPath, "ThgReportSpezifikation.mdb"));
+			Assert.Throws<TargetInvocationException>(() => aufrufen(oForm, "runThgReportOnTimerOP"));
+			Assert.False((bool)feld(oForm, "lIsWorking"));
+			oError.close();
+			oCon.Close();
+		}
+
+		[Fact]
+		public void TkZeilenMitLeerenFeldern()
+		{
+			string sOrdner = datenbank("Leer");
+			// Aufträge: Fischer ohne Geburts- und OP-Datum (LVEF 40), Müller ohne OP-Datum (LVEF 55: die
+			// Herzkatheter-Suche nach dem OP-Datum scheitert), dazu Weber aus qims.sql
+			ausfuehren(sOrdner, "INSERT INTO tr_tran VALUES ('0000100420260000040000000001', 'CALTHG', 'NEW'), ('0000100120260000010000000001', 'CALTHG', 'NEW');"
+				+ "UPDATE qs_stamm SET GEB_DATUM = NULL WHERE RELAKEY = '00001004';"
+				+ "UPDATE qs_op SET OP_DATUM = NULL WHERE RELAKEY IN ('0000100420260000040000000001', '0000100120260000010000000001');"
+				+ "UPDATE qs_base SET LVEF = 40 WHERE RELAKEY = '000010042026000004'");
+			AdsConnection oCon = new AdsConnection("Data Source=" + sOrdner + "/qims.db");
+			oCon.Open();
+			AdsCommand oCmd = new AdsCommand();
+			oCmd.Connection = oCon;
+			clsGetData oGetData = new clsGetData { sGetDataFromQIMS = "J", sDateTyp = "7", oProgressbar = new clsProgressbar(), oError = new clsErrorFileAusgabe() };
+			oGetData.oError.open(sOrdner, "Fehler.txt");
+			oGetData.setAdsConnection(oCon);
+			oGetData.setAdsCommand(oCmd);
+			SortedList oFaelle = oGetData.getData();
+			oGetData.oError.close();
+			oCon.Close();
+
+			// Müllers Zeile fällt weg, die anderen bleiben; ohne Datum bleiben die Spalten an ihrem Platz.
+			Assert.Equal(new[] { "26000003", "26000004" }, oFaelle.Keys.Cast<string>());
+			string[] aSpalten = ((clsOpItem)((clsFallItem)oFaelle["26000004"]).oOperationen.GetByIndex(0)).sImportString.Split(';');
+			Assert.Equal(new[] { "", "", "", "0000100420260000040000000001" }, new[] { aSpalten[6], aSpalten[7], aSpalten[8], aSpalten[130] });
 		}
 
 		[Fact]
