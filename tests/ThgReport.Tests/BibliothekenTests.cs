@@ -33,7 +33,7 @@ namespace ThgReport.Tests
 		[Fact]
 		public void FehlerSammlerSchreibtZeilenUndZusammenfassung()
 		{
-			string sPfad = datenbank("Fehler.mdb", "001_Tools/data_error.sql", "");
+			string sPfad = datenbank("Fehler.mdb", "Tools/data_error.sql", "");
 			clsErrorData oFehler = new clsErrorData();
 			// vor open(): nichts wird geschrieben, nichts geworfen, gezählt wird trotzdem
 			oFehler.WriteError("5001", "1", "1", "F", "", "", "0", "x");
