@@ -18,7 +18,7 @@ namespace QimsDataConnection
             // Quadra Datenbank
 
             this.Open(sFileName, Connection, CursorTypeEnum.adOpenKeyset,
-               LockTypeEnum.adLockReadOnly, 2);
+               LockTypeEnum.adLockReadOnly, (int)CommandTypeEnum.adCmdTable);
         }
        
     }

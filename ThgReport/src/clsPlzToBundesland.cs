@@ -44,9 +44,9 @@ namespace ThgReport
       try
       {
         oConnection = new ConnectionClass(); 
-        oConnection.Open("Provider=Microsoft.Jet.OLEDB.4.0;Data Source="+Application.StartupPath + "\\ThgReportSpezifikation.mdb","", "",-1);
+        oConnection.Open("Provider=Microsoft.Jet.OLEDB.4.0;Data Source="+Application.StartupPath + "\\ThgReportSpezifikation.mdb","", "",(int)ConnectOptionEnum.adConnectUnspecified);
         oRSPlz = new MyAdoRecordSetClass();    
-        oRSPlz.Open("PLZBLKR" , oConnection , ADODB.CursorTypeEnum.adOpenDynamic , ADODB.LockTypeEnum.adLockBatchOptimistic , 512 );
+        oRSPlz.Open("PLZBLKR" , oConnection , ADODB.CursorTypeEnum.adOpenDynamic , ADODB.LockTypeEnum.adLockBatchOptimistic , (int)ADODB.CommandTypeEnum.adCmdTableDirect );
         oRSPlz.Index="PLZ";
         lRet = true;
       }

@@ -58,7 +58,7 @@ namespace ThgReport
       try
       {
         oConnection = new ConnectionClass(); 
-        oConnection.Open("Provider=Microsoft.Jet.OLEDB.4.0;Data Source="+Application.StartupPath + "\\ThgReportSpezifikation.mdb","", "",-1);
+        oConnection.Open("Provider=Microsoft.Jet.OLEDB.4.0;Data Source="+Application.StartupPath + "\\ThgReportSpezifikation.mdb","", "",(int)ConnectOptionEnum.adConnectUnspecified);
         lRet = true;
       }
       catch(Exception e1 )
@@ -91,7 +91,7 @@ namespace ThgReport
       long l = 0;
       //---------------------------------
       oDBItems = new  MyAdoRecordSetClass();
-      oDBItems.Open(sStatistikName + "_Items",oConnection,CursorTypeEnum.adOpenKeyset,LockTypeEnum.adLockReadOnly,2);
+      oDBItems.Open(sStatistikName + "_Items",oConnection,CursorTypeEnum.adOpenKeyset,LockTypeEnum.adLockReadOnly,(int)CommandTypeEnum.adCmdTable);
       oDBItems.MyMoveFirst();
       while( !oDBItems.EOF)
       {
@@ -103,7 +103,7 @@ namespace ThgReport
         oProgressbar.NextStep(l.ToString());
         //--------------------------
         oDBKodes = new  MyAdoRecordSetClass();
-        oDBKodes.Open(sStatistikName + "_Kodes where Name = '" + sItemName.Replace("'", "''") + "'",oConnection,CursorTypeEnum.adOpenKeyset,LockTypeEnum.adLockReadOnly,2);
+        oDBKodes.Open(sStatistikName + "_Kodes where Name = '" + sItemName.Replace("'", "''") + "'",oConnection,CursorTypeEnum.adOpenKeyset,LockTypeEnum.adLockReadOnly,(int)CommandTypeEnum.adCmdTable);
         oDBKodes.MyMoveFirst();
         while( !oDBKodes.EOF)
         {

@@ -208,7 +208,7 @@ namespace ThgReport
 			try
 			{
 				oConnection = new ConnectionClass();
-				oConnection.Open("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Application.StartupPath + @"\ThgReportSpezifikation.mdb", "", "", -1);
+				oConnection.Open("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Application.StartupPath + @"\ThgReportSpezifikation.mdb", "", "", (int)ADODB.ConnectOptionEnum.adConnectUnspecified);
 				bReturn = true;
 			}			
 			catch(Exception e)

@@ -334,7 +334,7 @@ namespace Tools
 			
 			oConnection = new ADODB.ConnectionClass();
             // Path, name and ".mdb" are concatenated without any separator being inserted.
-            oConnection.Open("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + sDatabasePath + sDatabaseName + ".mdb", "", "", -1);
+            oConnection.Open("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + sDatabasePath + sDatabaseName + ".mdb", "", "", (int)ADODB.ConnectOptionEnum.adConnectUnspecified);
 
             _rsError = new MyAdoRecordSetClass(); 
             _rsError.Open("data_error", oConnection, ADODB.CursorTypeEnum.adOpenDynamic, ADODB.LockTypeEnum.adLockOptimistic, (int)ADODB.CommandTypeEnum.adCmdTableDirect); 
