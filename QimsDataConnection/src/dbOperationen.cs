@@ -34,7 +34,7 @@ namespace QimsDataConnection
 		{
 			string sRelakey = (this.Fields["RELAKEY"].Value).ToString();
 			oSeekValue[0] = sRelakey;
-			string soOPSKodes = "";
+			string sOPSKodes = "";
 			// alle Prazeduren zu Operation
 			oDBProzeduren.MySeek(oSeekValue, SeekEnum.adSeekFirstEQ);
 			
@@ -48,11 +48,11 @@ namespace QimsDataConnection
 				{
 					if ((oDBProzeduren.Fields["SE_FP"].Value).ToString() != "J")// keine Seitenweiße Abrechnug
 					{
-						string soOPS = oDBProzeduren.getOpsKodes();
+						string sOPS = oDBProzeduren.getOpsKodes();
 
-						if (soOPS.Length  > 0)
+						if (sOPS.Length  > 0)
 						{
-							soOPSKodes += soOPS + ";";
+							sOPSKodes += sOPS + ";";
 						}
 					}
 				}
@@ -60,11 +60,11 @@ namespace QimsDataConnection
 				oDBProzeduren.MoveNext();
 			}
 			
-			if (soOPSKodes.EndsWith(";"))
+			if (sOPSKodes.EndsWith(";"))
 			{
-				soOPSKodes = soOPSKodes.Substring(0, soOPSKodes.Length - 1);
+				sOPSKodes = sOPSKodes.Substring(0, sOPSKodes.Length - 1);
 			}
-			return soOPSKodes;
+			return sOPSKodes;
 		}
 		
 		public bool isOpsKode(string sKodes)

@@ -1121,7 +1121,7 @@ namespace ThgReport
 		{
 			string sRC = "0";
 			string sRC2= "0";
-			int iPos;
+			int iJahr;
 
 			if  ( drQIMS.GetInt32(drQIMS.GetOrdinal("VENTFUNK")) == 3 )
 			{
@@ -1143,8 +1143,8 @@ namespace ThgReport
 			{
 				// Wenn HK Datum jünger ist als das OPDatum -1Jahr 
 				string sOpDatum = drQIMS.GetDateTime(drQIMS.GetOrdinal("op_datum")).ToString();
-				iPos = Convert.ToInt32(sOpDatum.Substring(6,4)) - 1;
-				string sOpDatumMinusJahr = iPos.ToString();
+				iJahr = Convert.ToInt32(sOpDatum.Substring(6,4)) - 1;
+				string sOpDatumMinusJahr = iJahr.ToString();
 
 				string sSQL = "SELECT HK_DATUM, LVEF, VENTFUNK FROM QS_HK ";
 				sSQL = sSQL + "WHERE RELAKEY ='" + qims_sqlText(drQIMS.GetString(drQIMS.GetOrdinal("qs_stamm_relakey"))) + "' ";

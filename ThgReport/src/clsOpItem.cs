@@ -154,34 +154,34 @@ namespace ThgReport
     {
       lAnzahlBypassArteriell=0;
       string sKey;
-      long x;
+      long lTreffer;
       for(int i=0;i< oItemTrefferHerzchirurgie.Count;i++)
       {
         sKey  = oItemTrefferHerzchirurgie.GetKey(i).ToString();
         if(sKey=="36.11" ||  sKey=="36.12" ||  sKey=="36.13" || sKey=="36.21" )
         {
-          x=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
-          lAnzahlBypassArteriell = lAnzahlBypassArteriell + x;
+          lTreffer=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
+          lAnzahlBypassArteriell = lAnzahlBypassArteriell + lTreffer;
         }
         if(sKey=="37.11" ||  sKey=="37.12" ||  sKey=="37.13"  || sKey=="37.21")
         {
-          x=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
-          lAnzahlBypassArteriell = lAnzahlBypassArteriell + (x*2);
+          lTreffer=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
+          lAnzahlBypassArteriell = lAnzahlBypassArteriell + (lTreffer*2);
         }
         if(sKey=="38.11" ||  sKey=="38.12" ||  sKey=="38.13" || sKey=="38.21" )
         {
-          x=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
-          lAnzahlBypassArteriell = lAnzahlBypassArteriell + (x*3);
+          lTreffer=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
+          lAnzahlBypassArteriell = lAnzahlBypassArteriell + (lTreffer*3);
         }
         if(sKey=="39.21" ||  sKey=="39.11" ||  sKey=="39.12" ||  sKey=="39.13")
         {
-          x=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
-          lAnzahlBypassArteriell = lAnzahlBypassArteriell + (x*4);
+          lTreffer=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
+          lAnzahlBypassArteriell = lAnzahlBypassArteriell + (lTreffer*4);
         }
         if(sKey=="40.21" || sKey=="40.11" ||  sKey=="40.12" ||  sKey=="40.13")
         {
-          x=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
-          lAnzahlBypassArteriell = lAnzahlBypassArteriell + (x*5);
+          lTreffer=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
+          lAnzahlBypassArteriell = lAnzahlBypassArteriell + (lTreffer*5);
         }
       }
     }
@@ -190,34 +190,34 @@ namespace ThgReport
     {
       lAnzahlBypassKomplett=0;
       string sKey;
-      long x;
+      long lTreffer;
       for(int i=0;i< oItemTrefferHerzchirurgie.Count;i++)
       {
         sKey  = oItemTrefferHerzchirurgie.GetKey(i).ToString();
         if(sKey=="31.11" ||  sKey=="31.12" ||  sKey=="31.13" || sKey=="31.21")
         {
-          x=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
-          lAnzahlBypassKomplett = lAnzahlBypassKomplett + x;
+          lTreffer=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
+          lAnzahlBypassKomplett = lAnzahlBypassKomplett + lTreffer;
         }
         if(sKey=="32.11" ||  sKey=="32.12" ||  sKey=="32.13" || sKey=="32.21")
         {
-          x=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
-          lAnzahlBypassKomplett = lAnzahlBypassKomplett + (x*2);
+          lTreffer=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
+          lAnzahlBypassKomplett = lAnzahlBypassKomplett + (lTreffer*2);
         }
         if(sKey=="33.11" ||  sKey=="33.12" ||  sKey=="33.13" || sKey=="33.21")
         {
-          x=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
-          lAnzahlBypassKomplett = lAnzahlBypassKomplett + (x*3);
+          lTreffer=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
+          lAnzahlBypassKomplett = lAnzahlBypassKomplett + (lTreffer*3);
         }
         if(sKey=="34.21" ||  sKey=="34.11" ||  sKey=="34.12" ||  sKey=="34.13")
         {
-          x=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
-          lAnzahlBypassKomplett = lAnzahlBypassKomplett + (x*4);
+          lTreffer=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
+          lAnzahlBypassKomplett = lAnzahlBypassKomplett + (lTreffer*4);
         }
         if(sKey=="35.21" || sKey=="35.11" ||  sKey=="35.12" ||  sKey=="35.13")
         {
-          x=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
-          lAnzahlBypassKomplett = lAnzahlBypassKomplett + (x*5);
+          lTreffer=Convert.ToInt64(oItemTrefferHerzchirurgie.GetByIndex(i));
+          lAnzahlBypassKomplett = lAnzahlBypassKomplett + (lTreffer*5);
         }
         if(sKey=="103.1" || sKey=="31.21" ||  sKey=="32.21" ||  sKey=="33.21" || sKey=="34.21" ||  sKey=="35.21" )
         {

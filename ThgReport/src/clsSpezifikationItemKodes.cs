@@ -88,7 +88,7 @@ namespace ThgReport
       string sItemName;
       string sKode1;
       string sKode2;
-      long l = 0;
+      long lCounter = 0;
       //---------------------------------
       oDBItems = new  MyAdoRecordSetClass();
       oDBItems.Open(sStatistikName + "_Items",oConnection,CursorTypeEnum.adOpenKeyset,LockTypeEnum.adLockReadOnly,(int)CommandTypeEnum.adCmdTable);
@@ -99,8 +99,8 @@ namespace ThgReport
         sItemName = oDBItems.Fields["Name"].Value.ToString();
         oSpezifikationsItem = new clsSpezifikationsItem();
         oSpezifikationsItem.sName = sItemName;
-        l++;
-        oProgressbar.NextStep(l.ToString());
+        lCounter++;
+        oProgressbar.NextStep(lCounter.ToString());
         //--------------------------
         oDBKodes = new  MyAdoRecordSetClass();
         oDBKodes.Open(sStatistikName + "_Kodes where Name = '" + sItemName.Replace("'", "''") + "'",oConnection,CursorTypeEnum.adOpenKeyset,LockTypeEnum.adLockReadOnly,(int)CommandTypeEnum.adCmdTable);

@@ -63,17 +63,17 @@ namespace ThgReport
                 lCounter++;
                 oProgressbar.NextStep(lCounter.ToString());
 
-                string altOpListName = oDBSpezifikationen.Fields["Name"].Value.ToString().Trim();
+                string sItemName = oDBSpezifikationen.Fields["Name"].Value.ToString().Trim();
 
                 // Exportfelder der Fälle:
                 clsExportItem_Gefaesse oNewItem = new clsExportItem_Gefaesse();
 
-                oNewItem.sName = altOpListName;
+                oNewItem.sName = sItemName;
                 oNewItem.sBeschreibung = oDBSpezifikationen.Fields["Beschreibung"].Value.ToString().Trim();
                 oNewItem.lExcelSheetNr = Convert.ToInt64(oDBSpezifikationen.Fields["ExcelSheet"].Value.ToString());
                 oNewItem.sZelle = oDBSpezifikationen.Fields["Zelle_Normal"].Value.ToString().Trim();
 
-                oResultList_Gefaesse.Add(altOpListName, oNewItem);
+                oResultList_Gefaesse.Add(sItemName, oNewItem);
 
                 oDBSpezifikationen.MoveNext();
             }
@@ -96,18 +96,18 @@ namespace ThgReport
                 lCounter++;
                 oProgressbar.NextStep(lCounter.ToString());
 
-                string altOpListName = oDBSpezifikationen.Fields["Name"].Value.ToString().Trim();
+                string sItemName = oDBSpezifikationen.Fields["Name"].Value.ToString().Trim();
 
                 // Exportfelder der Fälle:
                 clsExportItem_NORMAL oNewItem = new clsExportItem_NORMAL();
 
                 oNewItem.iErgebnissWorksheet = 21;
-                oNewItem.sName = altOpListName;
+                oNewItem.sName = sItemName;
                 oNewItem.sBeschreibung = oDBSpezifikationen.Fields["Beschreibung"].Value.ToString().Trim();
                 oNewItem.lExcelSheetNr = Convert.ToInt64(oDBSpezifikationen.Fields["ExcelSheet"].Value.ToString());
                 oNewItem.sZelle_Normal = oDBSpezifikationen.Fields["Zelle_Normal"].Value.ToString().Trim();
 
-                oResultList_Thorax.Add(altOpListName, oNewItem);
+                oResultList_Thorax.Add(sItemName, oNewItem);
 
                 oDBSpezifikationen.MoveNext();
             }
@@ -130,23 +130,23 @@ namespace ThgReport
 				lCounter++;
 				oProgressbar.NextStep(lCounter.ToString());
 
-				string altOpListName = oDBSpezifikationen.Fields["Name"].Value.ToString().Trim();
+				string sItemName = oDBSpezifikationen.Fields["Name"].Value.ToString().Trim();
 				string sKlassentyp = oDBSpezifikationen.Fields["Klassentyp"].Value.ToString().Trim();
 
 				switch(sKlassentyp)
 				{
 					// Exportfelder der Fälle:
 					case "NORMAL_VERSTORBEN":
-						setListeExportItems_NORMAL_VERSTORBEN(altOpListName);
+						setListeExportItems_NORMAL_VERSTORBEN(sItemName);
 						break;
 					case "NORMAL":
-						setListeExportItems_NORMAL(altOpListName);
+						setListeExportItems_NORMAL(sItemName);
 						break;
 					case "KONGENITAL_1":
-						setListeExportItems_KONGENITAL_1(altOpListName);
+						setListeExportItems_KONGENITAL_1(sItemName);
 						break;
 					case "NICHT_ZUGEORDNET":
-						setListeExportItems_NICHT_ZUGEORDNET(altOpListName);
+						setListeExportItems_NICHT_ZUGEORDNET(sItemName);
 						break;
 				}
 				

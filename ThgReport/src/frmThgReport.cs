@@ -37,10 +37,10 @@ namespace ThgReport
         /// Arguments in order: data source, date type, two date values, the write-back flag, the
         /// operator selection and the Excel flag. Empty strings leave the field defaults in place.
         /// </summary>
-        public frmThgReport(string _sGetDataFromQIMS, string xx, string _sDateValue1, string _sDateValue2, string _sWriteDateToQIMS, string _sOperateure, string _sExcelExport)
+        public frmThgReport(string _sGetDataFromQIMS, string _sDateTyp, string _sDateValue1, string _sDateValue2, string _sWriteDateToQIMS, string _sOperateure, string _sExcelExport)
         {
             sGetDataFromQIMS = _sGetDataFromQIMS;
-            sDateTyp = xx;
+            sDateTyp = _sDateTyp;
             sDateValue1 = _sDateValue1;
             sDateValue2 = _sDateValue2;
             sWriteDateToQIMS = _sWriteDateToQIMS;
@@ -75,12 +75,12 @@ namespace ThgReport
             // The timer codes are mapped after the operator check has compared the raw "T" or
             // "TK". So a timer run never gets an operator filter, and date type 6 or 7 later
             // forces a QIMS connection in getDataFromTextFile.
-            if (xx == "T")
+            if (_sDateTyp == "T")
             {
                 sDateTyp = "6";
                 lUseTimer = true;
             }
-            else if (xx == "TK")
+            else if (_sDateTyp == "TK")
             {
                 sDateTyp = "7";
                 lUseTimer = true;
@@ -754,7 +754,7 @@ namespace ThgReport
         /// writes ThgListe.txt. An empty data list skips everything and points the user at
         /// Fehler.txt.
         /// </summary>
-        private void startThgReport_4(int i)
+        private void startThgReport_4(int iTyp)
         {            
             if (this.oDataList.Count > 0)
             {
@@ -766,19 +766,19 @@ namespace ThgReport
                 // The postal-code lookup and the vascular and thoracic assignment run before
                 // writeThgListe, so their results are on the operation items when the list is
                 // written.
-                if (i < 2)
+                if (iTyp < 2)
                 {
                     this.runThgReportAuswertungPlz();
                     this.fillResultList_Gefaesse();
                     this.fillResultList_Thorax();
                 }
                 this.writeThgListe();
-                if (i < 2)
+                if (iTyp < 2)
                 {
                     // The heart assignment runs after the list file is written. Its result list
                     // feeds only the Excel export that follows.
                     this.runThgReportAuswertung_Herz();
-                    if (this.runThgReportAuswertungToExcel(i))
+                    if (this.runThgReportAuswertungToExcel(iTyp))
                     {
                         this.oProgressbar.setTextInfoLeftTop("Die THG-Leistungsstatistik befindet sich in " + this.sExportPath + "\\ThgReportResult.xlsx");
                     }
@@ -947,20 +947,20 @@ namespace ThgReport
 		/// </summary>
 		private bool runThgReportAuswertungToExcel(int iTyp)
 		{
-			clsThgReportAuswertungToExcel oCSV					= new clsThgReportAuswertungToExcel(iTyp);
-			oCSV.sHeader										= this.sHeader;
-			oCSV.oProgressbar									= this.oProgressbar;
-            oCSV.sWriteDateToQIMS                               = this.sWriteDateToQIMS;
-            oCSV.oError                                         = oError;
-            oCSV.sExportPfad                                    = this.sExportPath;
-            oCSV.oResultList_Herz                               = this.oResultList_Herz;
-			oCSV.oResultList_Gefaesse							= this.oResultList_Gefaesse;
-            oCSV.oResultList_Thorax                             = this.oResultList_Thorax; 
+			clsThgReportAuswertungToExcel oToExcel					= new clsThgReportAuswertungToExcel(iTyp);
+			oToExcel.sHeader										= this.sHeader;
+			oToExcel.oProgressbar									= this.oProgressbar;
+            oToExcel.sWriteDateToQIMS                               = this.sWriteDateToQIMS;
+            oToExcel.oError                                         = oError;
+            oToExcel.sExportPfad                                    = this.sExportPath;
+            oToExcel.oResultList_Herz                               = this.oResultList_Herz;
+			oToExcel.oResultList_Gefaesse							= this.oResultList_Gefaesse;
+            oToExcel.oResultList_Thorax                             = this.oResultList_Thorax; 
 
-			bool lResult										= oCSV.start();
+			bool lResult										= oToExcel.start();
 			
-			oCSV.close();
-			oCSV = null;
+			oToExcel.close();
+			oToExcel = null;
             return lResult;
 		}
 

@@ -51,7 +51,7 @@ namespace Tools
         {
             // The Closing handler is attached before the designer code runs and never cancels the
             // close.
-            this.Closing += this._Validating;
+            this.Closing += this._Closing;
 
             //  Der Aufruf von InitializeComponent ist für den Windows Form-Designer erforderlich.
             InitializeComponent();
@@ -59,7 +59,7 @@ namespace Tools
             Init();
         }
 
-        private void _Validating(System.Object sender, System.ComponentModel.CancelEventArgs e)
+        private void _Closing(System.Object sender, System.ComponentModel.CancelEventArgs e)
         {
         }
 

@@ -137,7 +137,7 @@ namespace Tools
 			
 			string str = "";
 	
-			for (int i = 0, loopTo = slErrorList.Count; i < loopTo; i++)
+			for (int i = 0; i < slErrorList.Count; i++)
 			{
 				string sKey = slErrorList.GetKey(i).ToString();
 				int iIndex = slErrorNames.IndexOfKey(sKey);

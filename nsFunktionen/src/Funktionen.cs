@@ -112,10 +112,10 @@ namespace nsFunktionen
 		#region diverse Funktionen
 		public static string transformDateTimeStringToAussgabe (string sOriginalDateTime)
         {
-			string xx = sOriginalDateTime.PadRight(14, '0');
+			string sDateTime = sOriginalDateTime.PadRight(14, '0');
 
-			string y = xx.Substring(6, 2) + "." + xx.Substring(4, 2) + "." + xx.Substring(0, 4) + " " + xx.Substring(8, 2) + ":" + xx.Substring(10, 2) + ":" + xx.Substring(12, 2); 
-			return y;
+			string sAusgabe = sDateTime.Substring(6, 2) + "." + sDateTime.Substring(4, 2) + "." + sDateTime.Substring(0, 4) + " " + sDateTime.Substring(8, 2) + ":" + sDateTime.Substring(10, 2) + ":" + sDateTime.Substring(12, 2); 
+			return sAusgabe;
 		}
 		public static string GetFileName()
 		{
