@@ -97,10 +97,8 @@ namespace ThgReport
         }
         public override void calculateValues()
         {
-            clsOpItem temp;
             for (int i = 0; i < aOpItemListe.Count; i++)
             {
-                temp = (clsOpItem)aOpItemListe[i];
                 lAnzahl++;
 
             }
@@ -366,10 +364,8 @@ namespace ThgReport
         }
         public override void calculateValues()
         {
-            clsOpItem temp;
             for (int i = 0; i < aOpItemListe.Count; i++)
             {
-                temp = (clsOpItem)aOpItemListe[i];
                 lAnzahlNormal++;
             }
         }

@@ -79,7 +79,6 @@ namespace ThgReport
 
 		private clsOpItem getOpItem(string sZeile)
 		{
-			sPlzTyp = "";
 			sPlzTyp = ConfigurationManager.AppSettings.Get("plzTyp");
 		
 			string[] aColumns = sZeile.Split(';');
@@ -89,38 +88,38 @@ namespace ThgReport
 
 			clsOpItem opItem = new clsOpItem();
 
-			opItem.sIK = aColumns[0].ToString();
-			opItem.sFallnummer = aColumns[1].ToString();
-			opItem.sGeschlecht = aColumns[3].ToString();
+			opItem.sIK = aColumns[0];
+			opItem.sFallnummer = aColumns[1];
+			opItem.sGeschlecht = aColumns[3];
 
-			sTemp = aColumns[4].ToString();
+			sTemp = aColumns[4];
 			opItem.sPLZ = setPlzToKode(sTemp,"");
 
-			opItem.sEntlassungsgrund = aColumns[5].ToString();
-			opItem.sAlter_bei_Op_in_Jahren = aColumns[6].ToString();
-			opItem.sAlter_bei_Op_in_Tagen = aColumns[7].ToString();
-			opItem.sOPDateTime = aColumns[8].ToString();
-			opItem.sNotfall = aColumns[9].ToString();
-			opItem.sNotfallNachPTCA = aColumns[10].ToString();
-			opItem.sAnzahlVorOp = aColumns[11].ToString();
-			opItem.sChronische_Lungenerkrankung = aColumns[12].ToString();
-			opItem.sExtrakardiale_Arteriopathie = aColumns[13].ToString();
-			opItem.sNeurologische_Dysfunktion = aColumns[14].ToString();
-			opItem.sFrühere_Herzoperation = aColumns[15].ToString();
-			opItem.sSerum_Kreatinin = aColumns[16].ToString();
-			opItem.sAktive_Endokarditis = aColumns[17].ToString();
-			opItem.sKritischer_praeoperativer_Status = aColumns[18].ToString();
-			opItem.sInstabile_Angina = aColumns[19].ToString();
-			opItem.sLV_Dysfunktion_eingeschraenkt = aColumns[20].ToString();
-			opItem.sLV_Dysfunktion_schlecht = aColumns[21].ToString();
-			opItem.sKuerzlicher_Myokardinfarkt = aColumns[22].ToString();
-			opItem.sPulmonale_Hypertonie = aColumns[23].ToString();
-			opItem.sZusatzeingriffe_zur_Bypassoperation = aColumns[24].ToString();
-			opItem.sEingriff_an_der_thorakalen_Aorta = aColumns[25].ToString();
-			opItem.sPost_Infarkt_VSD = aColumns[26].ToString();
-			opItem.sAristotle_BasicScore = aColumns[27].ToString();
-			opItem.sAristotle_ComprehensiveScore = aColumns[28].ToString();
-			opItem.sRACHS_1 = aColumns[29].ToString();
+			opItem.sEntlassungsgrund = aColumns[5];
+			opItem.sAlter_bei_Op_in_Jahren = aColumns[6];
+			opItem.sAlter_bei_Op_in_Tagen = aColumns[7];
+			opItem.sOPDateTime = aColumns[8];
+			opItem.sNotfall = aColumns[9];
+			opItem.sNotfallNachPTCA = aColumns[10];
+			opItem.sAnzahlVorOp = aColumns[11];
+			opItem.sChronische_Lungenerkrankung = aColumns[12];
+			opItem.sExtrakardiale_Arteriopathie = aColumns[13];
+			opItem.sNeurologische_Dysfunktion = aColumns[14];
+			opItem.sFrühere_Herzoperation = aColumns[15];
+			opItem.sSerum_Kreatinin = aColumns[16];
+			opItem.sAktive_Endokarditis = aColumns[17];
+			opItem.sKritischer_praeoperativer_Status = aColumns[18];
+			opItem.sInstabile_Angina = aColumns[19];
+			opItem.sLV_Dysfunktion_eingeschraenkt = aColumns[20];
+			opItem.sLV_Dysfunktion_schlecht = aColumns[21];
+			opItem.sKuerzlicher_Myokardinfarkt = aColumns[22];
+			opItem.sPulmonale_Hypertonie = aColumns[23];
+			opItem.sZusatzeingriffe_zur_Bypassoperation = aColumns[24];
+			opItem.sEingriff_an_der_thorakalen_Aorta = aColumns[25];
+			opItem.sPost_Infarkt_VSD = aColumns[26];
+			opItem.sAristotle_BasicScore = aColumns[27];
+			opItem.sAristotle_ComprehensiveScore = aColumns[28];
+			opItem.sRACHS_1 = aColumns[29];
 
 			opItem.sImportString = sZeile.Replace('#',' ');
 
@@ -138,9 +137,9 @@ namespace ThgReport
 			//OPS-Kodiert
 			for (int i=30; i<80 ; i++)
 			{
-				if ( aColumns[i].ToString().Length > 0 )
+				if ( aColumns[i].Length > 0 )
 				{
-					string sKode = aColumns[i].ToString().Trim().ToUpper();
+					string sKode = aColumns[i].Trim().ToUpper();
 					iDelimeter = sKode.IndexOf(" ");
 					if ( iDelimeter >= 0 )
 					{
@@ -160,9 +159,9 @@ namespace ThgReport
 			//ICD-Kodiert
 			for (int i=80; i<130 ; i++)
 			{
-				if ( aColumns[i].ToString().Length > 0 )
+				if ( aColumns[i].Length > 0 )
 				{
-					sTemp = sTemp + aColumns[i].ToString().Trim().ToUpper() + ";";
+					sTemp = sTemp + aColumns[i].Trim().ToUpper() + ";";
 				}
 			}
 			if ( sTemp.EndsWith(";") )
@@ -173,41 +172,41 @@ namespace ThgReport
 
 			if ( aColumns.Length > 130 )
 			{
-				opItem.sOPID						= aColumns[130].ToString().Trim();
-				opItem.sAufnahmebefundDiabetes	= aColumns[131].ToString().Trim();
-				opItem.sAufnahmeRhythmus		= aColumns[132].ToString().Trim();
-				opItem.sLogEuroscore			= aColumns[133].ToString().Trim();
-				opItem.sKCHScore				= aColumns[134].ToString().Trim();
+				opItem.sOPID						= aColumns[130].Trim();
+				opItem.sAufnahmebefundDiabetes	= aColumns[131].Trim();
+				opItem.sAufnahmeRhythmus		= aColumns[132].Trim();
+				opItem.sLogEuroscore			= aColumns[133].Trim();
+				opItem.sKCHScore				= aColumns[134].Trim();
 			}
 			if ( bEMAH )
 			{
-				opItem.sEMAH = aColumns[135].ToString().Trim();
+				opItem.sEMAH = aColumns[135].Trim();
 			}
 			if ( bEMAH && aColumns.Length>136 )
 			{
-				opItem.sName				= aColumns[136].ToString().Trim();
+				opItem.sName				= aColumns[136].Trim();
 				if ( aColumns.Length>137 )
 				{
-					opItem.sVorname				= aColumns[137].ToString().Trim();
+					opItem.sVorname				= aColumns[137].Trim();
 					if ( aColumns.Length>138 )
 					{
-						opItem.sGebDatum			= aColumns[138].ToString().Trim();
+						opItem.sGebDatum			= aColumns[138].Trim();
 						if ( aColumns.Length>139 )
 						{
-							opItem.sHamburgKode			= aColumns[139].ToString().Trim();
+							opItem.sHamburgKode			= aColumns[139].Trim();
 							if ( aColumns.Length>140 )
 							{
-								opItem.sHamburgText			= aColumns[140].ToString().Trim();
+								opItem.sHamburgText			= aColumns[140].Trim();
 								if ( aColumns.Length>141 )
 								{
-									opItem.sOPGruppeValue		= aColumns[141].ToString().Trim();
+									opItem.sOPGruppeValue		= aColumns[141].Trim();
 									if ( aColumns.Length>142 )
 									{
-										opItem.sOPGruppeText		= aColumns[142].ToString().Trim();
+										opItem.sOPGruppeText		= aColumns[142].Trim();
 									}
 									if ( aColumns.Length>143 )
 									{
-										opItem.sOldTHG_LSTK		= aColumns[143].ToString().Trim();
+										opItem.sOldTHG_LSTK		= aColumns[143].Trim();
 									}
 								}
 							}
@@ -220,25 +219,25 @@ namespace ThgReport
 			}
 			else if ( !bEMAH && aColumns.Length > 135 )
 			{
-				opItem.sName				= aColumns[135].ToString().Trim();
+				opItem.sName				= aColumns[135].Trim();
 				if ( aColumns.Length>136 )
 				{
-					opItem.sVorname				= aColumns[136].ToString().Trim();
+					opItem.sVorname				= aColumns[136].Trim();
 					if ( aColumns.Length>137 )
 					{
-						opItem.sGebDatum			= aColumns[137].ToString().Trim();
+						opItem.sGebDatum			= aColumns[137].Trim();
 						if ( aColumns.Length>138 )
 						{
-							opItem.sHamburgKode			= aColumns[138].ToString().Trim();
+							opItem.sHamburgKode			= aColumns[138].Trim();
 							if ( aColumns.Length>139 )
 							{
-								opItem.sHamburgText			= aColumns[139].ToString().Trim();
+								opItem.sHamburgText			= aColumns[139].Trim();
 								if ( aColumns.Length>140 )
 								{
-									opItem.sOPGruppeValue		= aColumns[140].ToString().Trim();
+									opItem.sOPGruppeValue		= aColumns[140].Trim();
 									if ( aColumns.Length>141 )
 									{
-										opItem.sOPGruppeText		= aColumns[141].ToString().Trim();
+										opItem.sOPGruppeText		= aColumns[141].Trim();
 									}
 								}
 							}
@@ -441,7 +440,7 @@ namespace ThgReport
 			{
 				int iIndex = i+30;
 				int index = i+1;
-				if ( aColumns[iIndex].ToString().ToUpper() != "OPS_" + index.ToString().PadLeft(2,'0').ToUpper() )
+				if ( aColumns[iIndex].ToUpper() != "OPS_" + index.ToString().PadLeft(2,'0').ToUpper() )
 				{
 					oError.writeError("Headerspalte OPS_"+ index.ToString().PadLeft(2,'0') +" nicht vorhanden");
 					bRC = false;
@@ -457,7 +456,7 @@ namespace ThgReport
 			{
 				int index = i+1;
 				int iIndex = i+80;
-				if ( aColumns[iIndex].ToString().ToUpper() != "ICD_" + index.ToString().PadLeft(2,'0').ToUpper() )
+				if ( aColumns[iIndex].ToUpper() != "ICD_" + index.ToString().PadLeft(2,'0').ToUpper() )
 				{
 					oError.writeError("Headerspalte ICD_"+ index.ToString().PadLeft(2,'0') +" nicht vorhanden");
 					bRC = false;

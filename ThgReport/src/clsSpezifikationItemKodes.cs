@@ -173,14 +173,14 @@ namespace ThgReport
         {
           //Aufsplitten 2 OP Ziffern
           string[] sKode= oSpezifikationsItem.aKodesListe[j].ToString().Split('#');
-          string sKode1 = sKode.GetValue(0).ToString().ToUpper();
+          string sKode1 = sKode[0].ToUpper();
           if(sOpsKodes.IndexOf(";" + sKode1 + ";") >-1)
           {
             //gibt es auch "Kode2"
             if(sKode.Length>1)
             {
               //dann in der op Code2 suchen
-              string sKode2 = sKode.GetValue(1).ToString().ToUpper();
+              string sKode2 = sKode[1].ToUpper();
               if(sOpsKodes.IndexOf(";" + sKode2 + ";") >-1)
               {
                 iCount = iCount + getAnzahlTreffer(sKode1,sOpsKodes);

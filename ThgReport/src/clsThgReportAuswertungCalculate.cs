@@ -36,10 +36,9 @@ namespace ThgReport
                 {
                     oOpItem = (clsOpItem)oFallItem.oOperationen.GetByIndex(k);
                     calculateOpItem_Herzchirurgie();
-                    clsOpItem oNewOpItem = oOpItem;
-                    oFallItem.oOperationen.SetByIndex(k, oNewOpItem);
+                    oFallItem.oOperationen.SetByIndex(k, oOpItem);
                     
-                    if (oNewOpItem.sItemNameForExport == "999")
+                    if (oOpItem.sItemNameForExport == "999")
                     {
                         // Wenn das Item  = 999 ist, also kein Herz-OP-Item, soll es aus der Liste gelöscht werden.
                         oFallItem.oOperationen.RemoveAt(k);

@@ -1202,11 +1202,6 @@ namespace ThgReport
                 string sTHG_CODE = "";
                 string lTHG_ACHTUNG = "N";
 
-                sTemp1 = "";
-                sTemp2 = "";
-                sTemp3 = "";
-
-
 
                 if (oOpItem.sItemNameForExport.Length > 0)
                 {

@@ -192,7 +192,7 @@ namespace Tools {
 		public void StartProgressbar() {
 
 			//Startzeit ermitteln
-			_dtStart = Convert.ToDateTime(DateTime.Now);
+			_dtStart = DateTime.Now;
 
 			//Anzeigen
 			SetInfoLeftBottom("");

@@ -80,8 +80,6 @@ namespace Tools
             this.SuspendLayout();
 
             _ToolBar = new ToolBar();
-
-            _ToolBar = new ToolBar();
             _ToolBar.Appearance = ToolBarAppearance.Flat;
             _ToolBar.ButtonSize = new System.Drawing.Size(23, 22);
             _ToolBar.DropDownArrows = true;

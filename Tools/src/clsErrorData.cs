@@ -469,8 +469,7 @@ namespace Tools
             }
             else
             {
-                string s = "Provider=Microsoft.Jet.OLEDB.4.0;";
-                con = new OleDbConnection(s + "Data Source=" + sDatabasePath + sDatabaseName + ".mdb");
+                con = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + sDatabasePath + sDatabaseName + ".mdb");
                 con.Open();
             }
 			
@@ -519,8 +518,7 @@ namespace Tools
             }
             else
             {
-                string s = "Provider=Microsoft.Jet.OLEDB.4.0;";
-                con = new OleDbConnection(s + "Data Source=" + sDatabasePath + sDatabaseName + ".mdb");
+                con = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + sDatabasePath + sDatabaseName + ".mdb");
                 con.Open();
             }
 			

@@ -74,7 +74,7 @@ namespace Tools
 							string[] sTemp = str.Split('=');
 							if(sTemp.Length > 1 && sl.IndexOfKey(sTemp[0]) == -1)
 							{
-								sl.Add(sTemp[0], sTemp[1].ToString().Trim());
+								sl.Add(sTemp[0], sTemp[1].Trim());
 							}
 						}
 					}
@@ -167,7 +167,7 @@ namespace Tools
         /// </summary>
         public static string getDoubleAsStringRound(double dbTemp, int iStellen, bool bFillRight, bool bWithNegativExp, bool bWithPositivExp)
         {
-            if (dbTemp == Convert.ToDouble(0) || (dbTemp < 0.00000000001 && dbTemp > -0.00000000001))
+            if (dbTemp == 0 || (dbTemp < 0.00000000001 && dbTemp > -0.00000000001))
             {
                 return "0";
             }

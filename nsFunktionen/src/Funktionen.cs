@@ -49,7 +49,7 @@ namespace nsFunktionen
 				TimeSpan ts = new TimeSpan(dt2.Ticks - dt1.Ticks);
 				if (ts.Days > 0)
 				{
-					lYears = Convert.ToInt16(ts.Days / 365);
+					lYears = ts.Days / 365;
 				}
 			}
 			catch
