@@ -1,4 +1,4 @@
-// Tests des Dateimodus (Issue 3): ein Lauf von ThgReport.exe über eine kleine Falldatei, die der Test
+// Tests des Dateimodus: ein Lauf von ThgReport.exe über eine kleine Falldatei, die der Test
 // selbst schreibt, und die Regeln, auf denen er ruht (Kopfprüfung und Spalten in clsGetData, OPS-Kodes
 // in clsSpezifikationItemKodes, Herz-Items in clsThgReportAuswertungCalculate, die drei Zuweisungen).
 using System;

@@ -1,4 +1,4 @@
-// Tests des QIMS-Modus (issue 4): Läufe über Advantage-Stand-in und Beispieldatenbank (qims.sql, je Test
+// Tests des QIMS-Modus: Läufe über Advantage-Stand-in und Beispieldatenbank (qims.sql, je Test
 // frisch in einem eigenen Ordner angelegt, der zugleich exportpfad ist) und die Regeln von clsGetData.
 using System;
 using System.Collections;
